@@ -847,7 +847,7 @@ namespace MTDR
         {
             bool bRetVal = false;
 
-            if (Program.s_eMode == eMode.M_ARCTDR)
+            if (Program.s_eMode == eMode.M_ARC)
             {
                 m_uNumGoodARCTraces = 0;
                 m_uNumGoodARCTracesFiltered = 0;
@@ -900,7 +900,7 @@ namespace MTDR
 
         public void vCalc_energy(int iCurveType)
         {
-            if (Program.s_eMode == eMode.M_ARCTDR)
+            if (Program.s_eMode == eMode.M_ARC)
             {
                 if (iCurveType == 0)
                 {
@@ -928,7 +928,7 @@ namespace MTDR
 
             try
             {
-                if (Program.s_eMode == eMode.M_ARCTDR)
+                if (Program.s_eMode == eMode.M_ARC)
                 {
                     Program.s_clsData.HaveDARTData = true;
 

@@ -67,7 +67,7 @@ namespace MTDR
 				// Cleared before opening so a failed read leaves an empty table rather than a
 				// stale one.
 				m_ct.Clear();
-				srFile = new StreamReader(Program.c_strApp_dir+@"\"+c_strVelTableFile);
+				srFile = new StreamReader(Program.c_strMTDRDir + c_strVelTableFile);
 				while((strLine = srFile.ReadLine()) != null) 
 				{
 					// Lines that do not parse to a valid entry are skipped silently, so blank or
@@ -104,7 +104,7 @@ namespace MTDR
             {
                 // Overwrites the whole file; every entry is written in the comma format, so an old
                 // tab-format file is converted on first save.
-                swFile = new StreamWriter(Program.c_strApp_dir + @"\" + c_strVelTableFile);
+                swFile = new StreamWriter(Program.c_strMTDRDir + c_strVelTableFile);
                 for (int n = 0; n < m_ct.Count; n++)
                     swFile.WriteLine(strGet_formatted_cable_type(n));
             }

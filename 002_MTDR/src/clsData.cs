@@ -2663,7 +2663,7 @@ namespace MTDR
 			// if fixed range mode, set range
 			if (Program.s_clsCfg.UseFixedRanges)
 			{
-				if (Program.s_clsCfg.DistanceUnits == clsConfig.eDistUnits.FEET)
+				if (Program.s_clsCfg.DistanceUnits == clsConfig.eDistanceUnits.FEET)
 				{
 					Range = Program.s_clsData.m_uFixedRangesFeet[RangeIndex];
 				}
@@ -3599,7 +3599,7 @@ namespace MTDR
 					mpDest.aalAnnotations[ii].Clear();
 				}
 				jj = 0;
-				while (m_frmMTDR.m_grphCtrl.bGet_annotation(ii, ref jj, ref stAnno))
+				while (m_frmMTDR.m_grphCtrl.bGet_annotation(ii, ref jj, out stAnno))
 				{
 					if (mpDest.aalAnnotations[ii] == null)
 					{

@@ -452,7 +452,7 @@ namespace MTDR
             m_frmMTDR.vDisplay_arc_trace_num(m_uARCFrame + 1);
 
             // read the frame
-            eErrors err = Program.s_clsData.eReadDataFrame(m_uARCFrame, iCurve);
+            eErrors err = Program.s_clsData.eReadDataFrame(m_uARCFrame, iCurve, 0);
             if (eErrors.ERR_NONE == err)
             {
 
@@ -572,7 +572,7 @@ namespace MTDR
                     m_frmMTDR.m_grphCtrl.LoadData(farr, c_iARCTDRCurve);
 
                     // read the frame for the ARC Curve now 
-                    Program.s_clsData.eReadDataFrame(m_uARCFrame);
+                    Program.s_clsData.eReadDataFrame(m_uARCFrame, c_iARCCurve, 0);
 
                     //increrase performance by handling floats and arrays immediately
                     vLoad_arc_zoom_data();
@@ -1095,7 +1095,7 @@ namespace MTDR
                     this.m_uFrame = 0;
                 }
             }
-            err = Program.s_clsData.eReadDataFrame(m_uARCFrame);
+            err = Program.s_clsData.eReadDataFrame(m_uARCFrame, c_iARCCurve, 0);
             if (eErrors.ERR_NONE == err)
             {
                 m_frmMTDR.m_grphCtrl.LoadData(Program.s_clsData.m_fARCDataFrame, c_iARCCurve);
@@ -1170,7 +1170,7 @@ namespace MTDR
                     this.m_uFrame = m_uARCFrame;
                 }
             }
-            err = Program.s_clsData.eReadDataFrame(m_uARCFrame);
+            err = Program.s_clsData.eReadDataFrame(m_uARCFrame, c_iARCCurve, 0);
             if (m_frmMTDR.Zoom == false)
             {
                 // data unzoomed, do main graph only
@@ -1690,13 +1690,13 @@ namespace MTDR
             if (iCurve < 0)
             {
                 // apply to all curves
-                for (int i = 0; i < (int)eCrvIndex.CVI_NUM_CRVS; i++)
+                for (int i = 0; i < GraphCtrl.GraphCtrl.MAXCURVES; i++)
                 {
                     this.m_frmMTDR.m_grphCtrl.vEnable_annotations(bEnable, i);
                     this.m_frmMTDR.m_grphCtrlWrld.vEnable_annotations(bEnable, i);
                 }
             }
-            else if (iCurve < (int)eCrvIndex.CVI_NUM_CRVS)
+            else if (iCurve < GraphCtrl.GraphCtrl.MAXCURVES)
             {
                 // apply to individual curve
                 m_frmMTDR.m_grphCtrl.vEnable_annotations(bEnable, iCurve);

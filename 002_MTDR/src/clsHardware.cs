@@ -384,7 +384,7 @@ namespace MTDR
 			uint index, frameindex, numpulledpoints;
 			short initval, data;
 
-            if ((this.m_eMode == eMode.M_AUTO) || (this.m_eMode == eMode.M_TDR))
+            if ((this.m_eMode == eMode.M_ARC) || (this.m_eMode == eMode.M_TDR))
             {
                 bTDR = true;
             }
@@ -621,7 +621,7 @@ namespace MTDR
 			ushort value;
             
 
-			if((eMode == MTDR.eMode.M_AUTO) || (eMode == MTDR.eMode.M_TDR))
+			if((eMode == MTDR.eMode.M_ARC) || (eMode == MTDR.eMode.M_TDR))
 			{
 				// uRange indexes a 10-entry table, so TDR modes accept only 0 to 9. Ranges 6 to 9
 				// all select hardware range 6, and 7 to 9 differ only in the clock select set
@@ -657,7 +657,7 @@ namespace MTDR
 			// the other modes only range 11 selects 1; every other range selects 0.
 			if (uRange > 6 ) // For Range 7,8, 9
 			{
-                if ((eMode == MTDR.eMode.M_AUTO) || (eMode == MTDR.eMode.M_TDR))
+                if ((eMode == MTDR.eMode.M_ARC) || (eMode == MTDR.eMode.M_TDR))
                 {
                     if (uRange == 7)
                     {

@@ -179,9 +179,9 @@ namespace MTDR
         TheString,              //The string,
         CantBeConvToDecNum,     //can't be converted to a decimal number
         SaveDefaults,           //Save Defaults
-        SureSaveDefaults,       //Are you sure you want to save the current parameters as the default for [0] mode?
+        SureSaveDefaults,       //Are you sure you want to save the current parameters as the default for {0} mode?
         LoadDefaults,           //Load Defaults
-        SureLoadDefaults,       //Are you sure you want to load the default parameters for [0] mode?
+        SureLoadDefaults,       //Are you sure you want to load the default parameters for {0} mode?
         PleaseSelectTrace,      //Please select a trace.
         TDR1Phase,              //TDR 1Ph
         TDR3Phase,              //TDR 3Ph
@@ -291,7 +291,7 @@ namespace MTDR
 	    "Velocity is too large.", "Velocity is too small.", "Velocity Units", "Error reading velocity table.", "Error writing velocity table.",
 	    "Version", "Position", "View", "Voltage Decay", "Vp", "Vp/2", "Do you want to overwrite the file", "Do you want to update the list?",
 	    "Warning", "Yes", "Yes to update the software.", "Zoom", "The string,", ", can't be converted to a decimal number.", "Save Defaults",
-        "Are you sure you want to save the current parameters as the default for [0] mode?", "Load Defaults", "Are you sure you want to load the default parameters for [0] mode?",
+        "Are you sure you want to save the current parameters as the default for {0} mode?", "Load Defaults", "Are you sure you want to load the default parameters for {0} mode?",
         "Please select a trace.", "TDR 1Ph", "TDR 3Ph", "Show", "Loop Off - Loop On", "Loop Off", "Loop On", "Select Model",
         "Set startup mode to", "Are you sure you want to set the Startup mode to {0}?", "Defaults", "New/Edit/Delete Cable Type",
         "Save Default Cable Type", "Are you sure you want to save the current cable type, {0}, as the default?",

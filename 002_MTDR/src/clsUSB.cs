@@ -7,7 +7,7 @@ namespace MTDR
     /// </summary>
     class clsUSB
     {
-        public const string c_strUSBName = "USB Storage\\";
+        public const string c_strUSBName = "\\USB Storage\\";
         public string USBDrive
         { 
             get

@@ -84,7 +84,7 @@ namespace MTDR
             }
 
 
-            if (eMode == eMode.M_TDR || eMode == eMode.M_NONE)
+            if (eMode == eMode.M_TDR || eMode == MTDR.eMode.M_ARC)
             {
                 fRange = (131072f / iTraces - 1) * fClock;
             }
@@ -117,7 +117,7 @@ namespace MTDR
             }
 
 
-            if (eMode == eMode.M_TDR || eMode == eMode.M_NONE)
+            if (eMode == eMode.M_TDR || eMode == MTDR.eMode.M_ARC)
             {
                 fRange = (131072f / iTraces - 1) * fClock;
             }
@@ -485,7 +485,7 @@ namespace MTDR
                             {
                                 try
                                 {
-                                    System.Diagnostics.Process.Start("\\hard disk\\Applications\\MTDR\\MTDRUpdate.exe", strFile + " \\hard disk\\Applications\\MTDR\\");
+                                    System.Diagnostics.Process.Start("\\hard disk\\Applications\\MTDR\\MTDRUpdate.exe", "");
                                 }
                                 catch
                                 {

@@ -368,7 +368,7 @@ namespace MTDR
       private void vProcess_button_press(bool bSpinKnobPress) {
          MMsgBox.eResults res;
          frmDateTime  frmDT;
-         clsConfig.eCfgFileRets eRet;
+         eErrors eRet;
          // The focus index taken at the time of the press picks the action.
          int iCtrlPushed = m_iCtrlFocus;
 
@@ -439,7 +439,7 @@ namespace MTDR
 
             // The form closes even if the write fails. The error is only shown to the user.
             eRet = Program.s_clsCfg.eWrite();
-            if (eRet != MTDR.clsConfig.eCfgFileRets.CFG_NO_ERROR) {
+            if (eRet != eErrors.ERR_NONE) {
                Program.eShowMsgBox(Program.s_clsCfg.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
             }
             Close();

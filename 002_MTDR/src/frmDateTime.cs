@@ -522,7 +522,7 @@ namespace MTDR
                 case (int)eCtrlList.BACK:
                     clsConfig.DateFmt = m_eDateFmt;
                     clsConfig.TimeFmt = m_eTimeFmt;
-                    if (Program.s_clsCfg.eWrite() != eReturns.OK)
+                    if (Program.s_clsCfg.eWrite() != eErrors.ERR_NONE)
                     {
                         Program.eShowMsgBox (Program.s_clsCfg.ErrMsg, MMsgBox.eMsgType.ERROR,  MMsgBox.eButtons.OK);
                     }

@@ -208,13 +208,10 @@ namespace MTDR
                     sb.AppendFormat(new System.Globalization.CultureInfo("en-US"), Program.s_clsLang.strGet_text(eLanguageID.SureLoadDefaultCableType), Program.s_clsCT.strCable_type(Program.s_clsCfg.DefCableType));
                     if (Program.eShowMsgBox(sb.ToString(), MMsgBox.eMsgType.CONFIRM, MMsgBox.eButtons.YES_NO, MMsgBox.eResults.NO) == MMsgBox.eResults.YES)
                     {
-                        // The default's velocity goes through fConvert_velocity with the
-                        // configured VelocityUnits and PERCENT before it is applied. The cable
+                        // The default's velocity is already in percent, the unit
+                        // vUpdate_velocity takes, so it is applied unconverted. The cable
                         // type is set after the velocity.
-                        m_frmMTDR.vUpdate_velocity(Program.s_clsUtils.fConvert_velocity(Program.s_clsCfg.DefCableType.fVelocity,
-                                                                                        Program.s_clsCfg.VelocityUnits,
-                                                                                        clsConfig.eVelUnits.PERCENT,
-                                                                                        Program.s_clsCfg.VP2));
+                        m_frmMTDR.vUpdate_velocity(Program.s_clsCfg.DefCableType.fVelocity);
                         m_frmMTDR.vSet_cable_type(Program.s_clsCfg.DefCableType);
                         m_bDefLoadedSaved = true;
                         Close();

@@ -155,7 +155,7 @@ namespace MTDR
 				case (int)eCtrlList.BACK:
 					// Back writes the configuration before closing; on failure the error is shown
 					// but the dialog still closes.
-					if (Program.s_clsCfg.eWrite() != MConfig.eWriteInfo.INFO_SUCCESS)
+					if (Program.s_clsCfg.eWrite() != eErrors.ERR_NONE)
 					{
 						Program.eShowMsgBox(Program.s_clsCfg.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
 					}

@@ -145,7 +145,7 @@ namespace MTDR
                 }
                 else
                 {
-                    if (Program.s_clsCT.eRead() != clsCableType.eErrors.NO_ERR)
+                    if (Program.s_clsCT.eRead() != eErrors.ERR_NONE)
                     { Program.eShowMsgBox(Program.s_clsCT.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK); }
                 }
             }
@@ -474,7 +474,7 @@ namespace MTDR
 
         private void vSave_table()
         {
-            if (Program.s_clsCT.eWrite() != clsCableType.eErrors.NO_ERR)
+            if (Program.s_clsCT.eWrite() != eErrors.ERR_NONE)
             { 
                 Program.eShowMsgBox(Program.s_clsCT.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
             }

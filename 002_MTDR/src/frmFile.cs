@@ -138,7 +138,7 @@ namespace MTDR {
         private void vRead_data_file (string strFile) {
             eErrors eError = Program.s_clsData.eReadData(strFile);
 
-            if (eError != eErrors.NONE) {
+            if (eError != eErrors.ERR_NONE) {
                 Program.eShowMsgBox(Program.s_clsData.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
                 return;
             }
@@ -200,12 +200,12 @@ namespace MTDR {
             }
 
             // Redraw graph
-            if (Program.s_eMode == eMode.M_OTDR)  {
+            if (Program.s_eMode == eMode.M_ARC)  {
                 m_frmMTDR.m_clsGraph.vEnable_annotations(true, MINOR_MARKS_Y);
                 m_frmMTDR.m_clsGraph.vEnable_annotations(true, TICK_MARKS_Y);
                 m_frmMTDR.m_clsGraph.vDraw_TDR(m_frmMTDR.m_grphCtrl, 0);
                 eErrors eErr = m_frmMTDR.m_clsGraph.eDraw_ARC(m_frmMTDR.m_grphCtrl, m_frmMTDR.m_clsGraph.ARCFrame, 1);
-                if(eErr != eErrors.NONE)
+                if(eErr != eErrors.ERR_NONE)
                     Program.eShowMsgBox(eErr.ToString(), MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
                 // OTDR and TDR return at this point, so the cursor clamping at the end of this
                 // method only applies to the current-impulse, loop and other modes.
@@ -372,11 +372,11 @@ namespace MTDR {
                 if ((strFileName != "") && (strFileName != m_strNoSelection)) {
                     if (bToUSB) {
                         strDest = Program.s_clsUSB.USBDrive + strFileName;
-                        strSrc = Program.c_strDATA_DIR + strFileName;
+                        strSrc = Program.c_strDataPath + strFileName;
                     }
                     else {
                         strSrc = Program.s_clsUSB.USBDrive + strFileName;
-                        strDest = Program.c_strDATA_DIR + strFileName;
+                        strDest = Program.c_strDataPath + strFileName;
                     }
 
                     // The .MTDR file is tried first. Any other name is taken to be .CSV, and
@@ -629,7 +629,7 @@ namespace MTDR {
                                         // so the name is not left as both a .CSV and the newly
                                         // saved file.
                                         if (Program.s_clsData.bFile_exists(strFile, ".CSV"))
-                                            File.Delete(Program.c_strDATA_DIR + strFile + ".CSV");
+                                            File.Delete(Program.c_strDataPath + strFile + ".CSV");
 
                                         Program.s_clsData.FileDate = frmDateTime.strGet_def_date ();
                                         Program.s_clsData.FileTime = frmDateTime.strGet_def_time ();
@@ -648,7 +648,7 @@ namespace MTDR {
                                         deError =Program.s_clsData.eSaveData(strFile);
                                         m_bDataIOInProgress = false;
 
-                                        if (deError != eErrors.NONE) {
+                                        if (deError != eErrors.ERR_NONE) {
                                             Program.eShowMsgBox(Program.s_clsData.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
                                         }
                                         else
@@ -710,9 +710,9 @@ namespace MTDR {
                             // When both a .CSV and a .MTDR exist with the same name, only the .CSV
                             // is deleted.
                             if (Program.s_clsData.bFile_exists(strFile, ".CSV"))
-                                File.Delete(Program.c_strDATA_DIR + strFile + ".CSV");
+                                File.Delete(Program.c_strDataPath + strFile + ".CSV");
                             else
-                                File.Delete(Program.c_strDATA_DIR + strFile + ".MTDR");
+                                File.Delete(Program.c_strDataPath + strFile + ".MTDR");
 
                             Program.eShowMsgBox(Program.s_clsLang.strGet_text(eLanguageID.TheFile) + ", " + strFile + ", " + Program.s_clsLang.strGet_text(eLanguageID.HasBeenDeleted), MMsgBox.eMsgType.INFO, MMsgBox.eButtons.OK);                        
                         }

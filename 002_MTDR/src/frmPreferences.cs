@@ -366,7 +366,7 @@ namespace MTDR
                         m_bTraceFilterEnableOrig != Program.s_clsCfg.TraceFilterEnable || m_bAutoFaultLocOrig != Program.s_clsCfg.AutoFaultLoc ||
                         m_bCursorOffsetActiveActualOrig != Program.s_clsCfg.CursorOffsetActiveActual)
                     {
-                        if (Program.s_clsCfg.eWrite() != eRetCode.SUCCESS)
+                        if (Program.s_clsCfg.eWrite() != eErrors.ERR_NONE)
                         {
                             Program.eShowMsgBox(Program.s_clsCfg.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
                         }//end if

@@ -168,7 +168,7 @@ namespace MTDR
                             m_frmMTDR.vUpdate_range_hw(m_uiRangeIndex, false);
                             vDisplay_range();
 
-                            if ((Program.s_eMode == eMode.M_FAULT_LOCATION) || (Program.s_eMode == eMode.M_TDR))
+                            if ((Program.s_eMode == eMode.M_ARC) || (Program.s_eMode == eMode.M_TDR))
                             {
                                 if (m_frmMTDR.Zoom == true)
                                 {
@@ -202,7 +202,7 @@ namespace MTDR
                                 {
                                     m_frmMTDR.vInit_all_TDR_traces();
                                 }
-                                else if (Program.s_eMode == eMode.M_FAULT_LOCATION)
+                                else if (Program.s_eMode == eMode.M_ARC)
                                 {
                                     m_frmMTDR.vClear_ARC();
                                 }
@@ -271,7 +271,7 @@ namespace MTDR
                             }
                         }
                     }
-                    else if ((Program.s_eMode == eMode.M_FAULT_LOCATION) || (Program.s_eMode == eMode.M_TDR))
+                    else if ((Program.s_eMode == eMode.M_ARC) || (Program.s_eMode == eMode.M_TDR))
                     {
                         // Only fault location and TDR can enter auto range; entering it also
                         // forces auto pulse width.
@@ -379,13 +379,13 @@ namespace MTDR
                         m_frmMTDR.vUpdate_range_hw(m_uiRangeIndex, false);
                         vDisplay_range();
 
-                        if ((Program.s_eMode == eMode.M_FAULT_LOCATION) || (Program.s_eMode == eMode.M_TDR))
+                        if ((Program.s_eMode == eMode.M_ARC) || (Program.s_eMode == eMode.M_TDR))
                         {
                             if (Program.s_eMode == eMode.M_TDR)
                             {
                                 m_frmMTDR.vInit_all_TDR_traces();
                             }
-                            else if (Program.s_eMode == eMode.M_FAULT_LOCATION)
+                            else if (Program.s_eMode == eMode.M_ARC)
                             {
                                 m_frmMTDR.vClear_ARC();
                             }
@@ -498,7 +498,7 @@ namespace MTDR
                 string strUnits;
                 if (Program.s_clsCfg.UseFixedRanges == false)
                 {
-                    if ((Program.s_eMode == eMode.M_FAULT_LOCATION) || (Program.s_eMode == eMode.M_TDR))
+                    if ((Program.s_eMode == eMode.M_ARC) || (Program.s_eMode == eMode.M_TDR))
                     {
                         // Fault location and TDR size the range from trace count; other modes from
                         // sample count.
@@ -514,7 +514,7 @@ namespace MTDR
                 }
                 else // use Fixed Ranges
                 {
-                    if (Program.s_clsCfg.DistanceUnits == clsConfig.eDistUnits.FEET)
+                    if (Program.s_clsCfg.DistanceUnits == clsConfig.eDistanceUnits.FEET)
                     {
                         fRange = (float)Program.s_clsData.m_uFixedRangesFeet[m_uiRangeIndex];
                         strUnits = Program.s_clsCfg.strDistanceUnits();

@@ -6,7 +6,7 @@
 using System;
 using System.Drawing;
 using System.Windows.Forms;
-using Graphing;
+using GraphCtrl;
 
 namespace MTDR
 {
@@ -275,7 +275,7 @@ namespace MTDR
                         Program.s_clsCfg.TDR_1ph_3ph = 3;
                     }
 
-                    if (Program.s_clsCfg.eWrite() != Configuration.eCfgDesc.FAULT_NONE)
+                    if (Program.s_clsCfg.eWrite() != eErrors.ERR_NONE)
                     {
                         Program.eShowMsgBox(Program.s_clsCfg.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
                     }

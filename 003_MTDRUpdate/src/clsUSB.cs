@@ -4,7 +4,7 @@ namespace MTDRUpdate
 {
     class clsUSB
     {
-        public const string c_strUSBName = "USB Storage\\";
+        public const string c_strUSBName = "\\USB Storage\\";
 
         /// <summary>
         /// A drive counts as present when its root can be listed; any exception from the listing
