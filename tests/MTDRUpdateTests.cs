@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Windows.Forms;
-using MTDRUpdate;
 using Xunit;
 
 namespace MTDR.Tests
@@ -37,9 +36,9 @@ namespace MTDR.Tests
 
         string strRun_update()
         {
-            MTDRUpdate.Program.s_clsCfg = new clsConfig();
-            MTDRUpdate.Program.s_clsLang = new clsLanguage();
-            frmMTDRUpdate frm = new frmMTDRUpdate();
+            MTDRUpdate.Program.s_clsCfg = new MTDRUpdate.clsConfig();
+            MTDRUpdate.Program.s_clsLang = new MTDRUpdate.clsLanguage();
+            MTDRUpdate.frmMTDRUpdate frm = new MTDRUpdate.frmMTDRUpdate();
             frm.Show();
             string strStatus = frm.Controls.Find("lblUpdateStatus", true)[0].Text;
             frm.Dispose();
