@@ -174,6 +174,15 @@ namespace MTDR
             Invalidate();
         }
 
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         private void MMsgBox_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             e.Handled = true;

@@ -154,6 +154,14 @@ namespace MTDR
          this.Invalidate();
       }
 
+      /// <summary>
+      /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+      /// to move the input focus between the controls.
+      /// </summary>
+      protected override bool ProcessDialogKey(Keys keyData) {
+         return false;
+      }
+
       private void frmConfig_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e) {
          // Every key is consumed here so the focused text box or check box never gets the knob's
          // keys.

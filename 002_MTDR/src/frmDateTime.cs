@@ -433,6 +433,15 @@ namespace MTDR
         }
 
 
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         private void frmDateTime_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // Every key is marked handled, so the text boxes never receive typing directly. All

@@ -72,6 +72,15 @@ namespace MTDR
             Left = m_ptForm.X;
         }
 
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         private void frmDefCableType_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             StringBuilder sb = new StringBuilder();

@@ -104,6 +104,14 @@ namespace MTDR {
             Program.s_clsData.OnFileProgressData -= new clsData.FileProgressHandler(vUpdate_file_progress); // Turn off progress bar
         }
 
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData) {
+            return false;
+        }
+
         //==========================================================================================
         // Description: Handle rotary switch key events
         //

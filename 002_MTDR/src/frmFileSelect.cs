@@ -113,6 +113,15 @@ namespace MTDR
             this.Invalidate();
         }
 
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         private void frmFileSelect_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
         {
             // Every key is marked handled, and KeyPreview gives the form all keys first, so the

@@ -98,6 +98,14 @@ namespace MTDR
       }
 
       /// <summary>
+      /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+      /// to move the input focus between the controls.
+      /// </summary>
+      protected override bool ProcessDialogKey(Keys keyData) {
+         return false;
+      }
+
+      /// <summary>
       /// function run when key pressed 
       /// </summary>
       private void frmJobInfo_KeyDown ( object sender, KeyEventArgs e ) {

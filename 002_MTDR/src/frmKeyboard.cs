@@ -187,13 +187,18 @@ namespace MTDR
             m_iCtrlFocus = 0;
             frmMTDR.s_clsDisplay.vSet_focus(m_ctrlList[m_iCtrlFocus]);
             vShow_key_images();
-            // The read-only edit line keeps the input focus: it takes Left and Right as input
-            // keys, whereas a focused button would let the form use them to move the focus and
-            // the knob would never reach KeyDown.
-            this.ActiveControl = txtEntry;
             Top = m_ptForm.Y;
             Left = m_ptForm.X;
             this.Invalidate();
+        }
+
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
         }
 
         //**********************************************************************

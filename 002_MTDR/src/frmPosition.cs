@@ -119,6 +119,15 @@ namespace MTDR
 			this.Invalidate();
 		}
 
+		/// <summary>
+		/// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+		/// to move the input focus between the controls.
+		/// </summary>
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			return false;
+		}
+
 		private void frmVPos_KeyDown(object sender, KeyEventArgs e)
 		{
 			e.Handled = true;

@@ -308,6 +308,15 @@ namespace MTDR
 			this.Invalidate();
 		}
 		
+		/// <summary>
+		/// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+		/// to move the input focus between the controls.
+		/// </summary>
+		protected override bool ProcessDialogKey(Keys keyData)
+		{
+			return false;
+		}
+
 		private void frmPreferences_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
 		{
 			// Every key is consumed here, including ones not handled below, so the form's controls

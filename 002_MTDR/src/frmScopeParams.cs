@@ -103,6 +103,15 @@ namespace MTDR
 
 
         /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
+        /// <summary>
         /// Left and right step the chosen parameter.
         /// </summary>
         private void frmScopeParams_KeyDown(object sender, KeyEventArgs e)

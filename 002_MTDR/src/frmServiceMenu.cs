@@ -179,6 +179,15 @@ namespace MTDR
          * \param sender [in] pointer to an object that generated the event
          * \param e [in] data describing the event
          */
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         private void frmServiceMenu_KeyDown(object sender, KeyEventArgs e)
         {
             // Every key is swallowed here, so none reach the focused control's own handling.

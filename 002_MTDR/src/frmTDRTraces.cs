@@ -216,6 +216,15 @@ namespace MTDR
         } // frmTDRTraceSelect_Load
 
         /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+        /// to move the input focus between the controls.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
+        /// <summary>
         ///     Spin knob movement or enter.
         /// </summary>
         /// <param name="sender">caller.</param>

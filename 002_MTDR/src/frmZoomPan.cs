@@ -172,6 +172,15 @@ namespace MTDR
 
     #region Keyboard_Handling
 
+    /// <summary>
+    /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them
+    /// to move the input focus between the controls.
+    /// </summary>
+    protected override bool ProcessDialogKey(Keys keyData)
+    {
+      return false;
+    }
+
     //--------------------------------------------------------
     // frmZoomPan_KeyDown()
     //
