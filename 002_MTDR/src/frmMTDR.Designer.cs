@@ -143,7 +143,7 @@ namespace MTDR
             this.lblARCTraceNum.Location = new System.Drawing.Point(876, 600);
             this.lblARCTraceNum.Name = "lblARCTraceNum";
             this.lblARCTraceNum.Size = new System.Drawing.Size(142, 30);
-            this.lblARCTraceNum.Text = "trace #";
+            this.lblARCTraceNum.Text = "";
             // 
             // btnRange
             // 

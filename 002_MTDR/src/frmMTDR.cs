@@ -716,6 +716,17 @@ namespace MTDR
             {
                 return;
             }
+            // The form that has the keys now (this one or the dialog that asked for the analysis)
+            // gets them back when the wait window closes: without a window manager Mono gives the
+            // input focus to no window and every later key is lost.
+            Form frmFocus = this;
+            foreach (Form frmOpen in Application.OpenForms)
+            {
+                if (frmOpen.ContainsFocus)
+                {
+                    frmFocus = frmOpen;
+                }
+            }
             frmWait frm = new frmWait(s_clsDisplay.ScreenBounds);
             frm.Show();
             Application.DoEvents();
@@ -725,6 +736,7 @@ namespace MTDR
             m_clsAnl.m_bDisplayWaitForAnalyzing = false;
             frm.vStop();
             frm.Close();
+            frmFocus.Focus();
         }
 
         /// <summary>
@@ -946,6 +958,15 @@ namespace MTDR
             s_bCancel = true;
         }
 
+        /// <summary>
+        /// The knob's Left, Right and Enter go to KeyDown; the desktop runtime would use them to
+        /// move the input focus between the buttons and to click the focused one.
+        /// </summary>
+        protected override bool ProcessDialogKey(Keys keyData)
+        {
+            return false;
+        }
+
         #endregion event handlers
 
 
@@ -976,26 +997,23 @@ namespace MTDR
 
         /// <summary>
         /// Acts on Enter in NAV_FIELDS: opens the dialog of the focused button or enters the knob
-        /// state it owns. Pop-ups open above the button (anchor = its top-left on screen).
+        /// state it owns. Pop-ups open above the button (ptCalc_anchor).
         /// </summary>
         private void vProcess_button_press(bool bSpinKnobPress)
         {
-            Control ctrl = m_ctrlList[m_iCtrlFocus];
-            Point pt = new Point(Left + ctrl.Left, Top + ctrl.Top);
-
             switch (m_iCtrlFocus)
             {
                 case (int)eCtrlList.RANGE:
-                    vShow_scope_params(eScopeParameter.SP_RANGE, pt);
+                    vShow_scope_params(eScopeParameter.SP_RANGE);
                     break;
                 case (int)eCtrlList.PULSE_WIDTH:
-                    vShow_scope_params(eScopeParameter.SP_PULSEWIDTH, pt);
+                    vShow_scope_params(eScopeParameter.SP_PULSEWIDTH);
                     break;
                 case (int)eCtrlList.GAIN:
-                    vShow_scope_params(eScopeParameter.SP_GAIN, pt);
+                    vShow_scope_params(eScopeParameter.SP_GAIN);
                     break;
                 case (int)eCtrlList.VELOCITY:
-                    vShow_scope_params(eScopeParameter.SP_VELOCITY, pt);
+                    vShow_scope_params(eScopeParameter.SP_VELOCITY);
                     break;
 
                 case (int)eCtrlList.LEFT_CURSOR:
@@ -1031,7 +1049,7 @@ namespace MTDR
 
                 case (int)eCtrlList.MODE:
                     frmMode frmM = new frmMode();
-                    frmM.ptLocation = pt;
+                    frmM.ptLocation = ptCalc_anchor(frmM);
                     frmM.Mode = Program.s_eMode;
                     frmM.ShowDialog();
                     if (frmM.Mode != Program.s_eMode)
@@ -1041,41 +1059,64 @@ namespace MTDR
                     break;
 
                 case (int)eCtrlList.TRACES:
-                    vShow_traces(pt);
+                    vShow_traces();
                     break;
 
                 case (int)eCtrlList.POSITION:
-                    vShow_position(pt);
+                    vShow_position();
                     break;
 
                 case (int)eCtrlList.ZOOM:
                     // The dialog switches zoom and draws the zoomed graph itself.
                     frmZoomPan frmZ = new frmZoomPan(this);
-                    frmZ.ptLocation = pt;
+                    frmZ.ptLocation = ptCalc_anchor(frmZ);
                     frmZ.ShowDialog();
                     break;
 
                 case (int)eCtrlList.FILE:
-                    vShow_file(pt);
+                    vShow_file();
                     break;
 
                 case (int)eCtrlList.SETUP:
-                    vShow_setup(pt);
+                    vShow_setup();
                     break;
 
                 default:
                     break;
             }
+            // Without a window manager Mono gives the input focus back to no window when a dialog
+            // closes, and the knob keys would be lost.
+            if (!IsDisposed && Visible)
+            {
+                Focus();
+            }
+        }
+
+        /// <summary>
+        /// Anchor of a pop-up opened from the focused button: the button's top-left corner on the
+        /// screen. The pop-up puts its bottom edge at the anchor and its left edge at the anchor
+        /// X, so near the right edge the anchor moves left until the pop-up fits on the screen.
+        /// </summary>
+        private Point ptCalc_anchor(Form frm)
+        {
+            Control ctrl = m_ctrlList[m_iCtrlFocus];
+            Point pt = new Point(Left + ctrl.Left, Top + ctrl.Top);
+
+            if (pt.X + frm.Width > Left + ClientSize.Width)
+            {
+                pt.X = Left + ClientSize.Width - frm.Width;
+            }
+            return pt;
         }
 
         /// <summary>
         /// Opens the range, pulse width, gain or velocity pop-up; every step is applied through
         /// the vUpdate_ callbacks while it is open.
         /// </summary>
-        private void vShow_scope_params(eScopeParameter eParam, Point pt)
+        private void vShow_scope_params(eScopeParameter eParam)
         {
             frmScopeParams frm = new frmScopeParams(this, eParam);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             // Index 100 marks auto range for the pop-up only.
             frm.RangeIndex = Program.s_clsData.AutoRange ? (ushort)clsData.c_iAutoRangeIndex : Program.s_clsData.RangeIndex;
             frm.GainIndex = Program.s_clsData.GainIndex;
@@ -1088,10 +1129,10 @@ namespace MTDR
         /// <summary>
         /// Opens the shown-traces dialog and redraws with the traces and active trace it chose.
         /// </summary>
-        private void vShow_traces(Point pt)
+        private void vShow_traces()
         {
             frmTDRTraces frm = new frmTDRTraces(this);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             frm.ShowDialog();
             vRedraw_mode_data();
             vSet_Test_btn_color();
@@ -1110,10 +1151,10 @@ namespace MTDR
         /// Opens the position dialog: Reset puts all curves back to their start offsets; a chosen
         /// trace is then moved with the knob (NAV_TRACE).
         /// </summary>
-        private void vShow_position(Point pt)
+        private void vShow_position()
         {
             frmPosition frm = new frmPosition(this);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             frm.ShowDialog();
             int iTrace = frm.iGet_selected_trace();
             if (frm.bIsReset())
@@ -1140,15 +1181,15 @@ namespace MTDR
         /// Opens the file dialog; a Save named SERVICE_MENU opens the service menu, whose Exit
         /// closes the program.
         /// </summary>
-        private void vShow_file(Point pt)
+        private void vShow_file()
         {
             frmFile frm = new frmFile(this);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             frm.ShowDialog();
             if (frm.m_bStartServiceMenu)
             {
                 frmServiceMenu frmS = new frmServiceMenu(this);
-                frmS.ptLocation = pt;
+                frmS.ptLocation = ptCalc_anchor(frmS);
                 frmS.ShowDialog();
                 if (frmS.m_bExitPgm)
                 {
@@ -1161,18 +1202,18 @@ namespace MTDR
         /// <summary>
         /// Opens the setup menu and then, when chosen there, the configuration or the defaults.
         /// </summary>
-        private void vShow_setup(Point pt)
+        private void vShow_setup()
         {
             frmPreferences frm = new frmPreferences(this);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             frm.ShowDialog();
             if (frm.m_bShowConfig)
             {
-                vShow_config(pt);
+                vShow_config();
             }
             if (frm.m_bShowDefaults)
             {
-                vShow_defaults(pt);
+                vShow_defaults();
             }
         }
 
@@ -1180,10 +1221,10 @@ namespace MTDR
         /// Opens the configuration and refreshes what it may have changed: language, units,
         /// velocity display and range.
         /// </summary>
-        private void vShow_config(Point pt)
+        private void vShow_config()
         {
             frmConfig frm = new frmConfig(this);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             frm.ShowDialog();
             if (frm.DoUpdate)
             {
@@ -1219,10 +1260,10 @@ namespace MTDR
         /// Opens the defaults menu; after Load Defaults the mode's stored settings are applied to
         /// the data, the card and the screen.
         /// </summary>
-        private void vShow_defaults(Point pt)
+        private void vShow_defaults()
         {
             frmDefaults frm = new frmDefaults(this);
-            frm.ptLocation = pt;
+            frm.ptLocation = ptCalc_anchor(frm);
             frm.ShowDialog();
             if (!frm.DefaultsLoaded)
             {
@@ -1593,6 +1634,11 @@ namespace MTDR
         /// </summary>
         private void vSet_btn_enabled(Control ctrl, bool bEnable)
         {
+            // Mono disables the whole form while a dialog is open, and every button then reads
+            // Enabled false; the display helper goes by Enabled, so the form is enabled for the
+            // moment of the change.
+            bool bFormEnabled = Enabled;
+            Enabled = true;
             if (bEnable && !ctrl.Enabled)
             {
                 s_clsDisplay.vSet_enabled(ctrl);
@@ -1601,6 +1647,7 @@ namespace MTDR
             {
                 s_clsDisplay.vSet_disabled(ctrl);
             }
+            Enabled = bFormEnabled;
         }
 
         /// <summary>
@@ -1608,23 +1655,26 @@ namespace MTDR
         /// </summary>
         private void vMove_focus_off_disabled()
         {
-            if (m_ctrlList[m_iCtrlFocus].Enabled)
+            // As in vSet_btn_enabled: with a dialog open every button would read disabled.
+            bool bFormEnabled = Enabled;
+            Enabled = true;
+            if (!m_ctrlList[m_iCtrlFocus].Enabled)
             {
-                return;
-            }
-            int i = m_iCtrlFocus;
-            s_clsDisplay.vReSet_focus(m_ctrlList[i]);
-            // Mode, File and Setup are always enabled, so the search ends.
-            do
-            {
-                if (++i >= (int)eCtrlList.LAST)
+                int i = m_iCtrlFocus;
+                s_clsDisplay.vReSet_focus(m_ctrlList[i]);
+                // Mode, File and Setup are always enabled, so the search ends.
+                do
                 {
-                    i = 0;
+                    if (++i >= (int)eCtrlList.LAST)
+                    {
+                        i = 0;
+                    }
                 }
+                while (!m_ctrlList[i].Enabled);
+                m_iCtrlFocus = i;
+                s_clsDisplay.vSet_focus(m_ctrlList[m_iCtrlFocus]);
             }
-            while (!m_ctrlList[i].Enabled);
-            m_iCtrlFocus = i;
-            s_clsDisplay.vSet_focus(m_ctrlList[m_iCtrlFocus]);
+            Enabled = bFormEnabled;
         }
 
         /// <summary>
