@@ -3100,7 +3100,7 @@ namespace MTDR
 				{
 					if (Program.s_clsCfg.FilterTraces || Program.s_clsCfg.AutoFaultLoc)
 					{
-						if (m_frmMTDR.m_clsAnl.m_uNumGoodARCTraces > 0)
+						if (m_frmMTDR.m_clsAnl.m_uiNumGoodARCTraces > 0)
 						{
 							int[] iaTemp;
 							if (uFrame < m_frmMTDR.m_clsAnl.m_iaGoodArcTraces.Length)

@@ -3,11 +3,14 @@
  * It is not the driver: it imitates the card as seen by clsHardware
  * (shift register, latches, FIFO) and returns the samples of the file named
  * by SX_GPIO_WAVEFORM, or 255 for every sample when there is none.
+ * A triggered start (Arm) waits for its trigger while SX_GPIO_WAVEFORM names a
+ * file that does not exist yet; the trigger comes when the file appears.
  */
 #include <stdint.h>
 #include <stdio.h>
 #include <stdlib.h>
 #include <ctype.h>
+#include <unistd.h>
 
 static uint8_t s_bytDir[2];
 static uint8_t s_bytLast;           /* last byte written to port 1 */
@@ -15,6 +18,7 @@ static uint32_t s_uShift;           /* serial shift register */
 static uint32_t s_uCtrl;            /* latched 24-bit control register */
 static uint8_t s_bytGain;           /* latched gain byte (kept, not used) */
 static int s_bFilled;
+static int s_bArmed;             /* triggered start waiting for its trigger */
 static unsigned long s_ulK;         /* read counter */
 static unsigned s_uWord = 255;      /* current 9-bit output word */
 static int *s_piWave;
@@ -55,6 +59,22 @@ static void vLoad_waveform(void)
     fclose(f);
 }
 
+/* The trigger: no waveform named, or the named file exists. */
+static int bTrigger_ready(void)
+{
+    const char *strFile = getenv("SX_GPIO_WAVEFORM");
+
+    return strFile == NULL || access(strFile, F_OK) == 0;
+}
+
+static void vFill(void)
+{
+    vLoad_waveform();
+    s_bFilled = 1;
+    s_bArmed = 0;
+    s_ulK = 0;
+}
+
 void SetPortDir(int32_t nPort, uint8_t dbDir)
 {
     if (nPort == 0 || nPort == 1)
@@ -86,15 +106,17 @@ void WritePort(int32_t nPort, uint8_t dbValue)
         if ((s_uCtrl & (1u << 11)) == 0)
         {
             s_bFilled = 0;
+            s_bArmed = 0;
             s_ulK = 0;
             s_uWord = 255;
         }
         else if (!s_bFilled && (s_uCtrl & (1u << 9)) == 0 &&
                  (s_uCtrl & ((1u << 16) | (1u << 17))) != 0)
         {
-            vLoad_waveform();
-            s_bFilled = 1;
-            s_ulK = 0;
+            if ((s_uCtrl & (1u << 17)) != 0 && !bTrigger_ready())
+                s_bArmed = 1;
+            else
+                vFill();
         }
     }
 
@@ -115,6 +137,8 @@ uint8_t ReadPort(int32_t nPort)
 {
     if (nPort == 0)
         return (uint8_t)(s_uWord & 0xFF);
+    if (nPort == 1 && s_bArmed && bTrigger_ready())
+        vFill();
     if (nPort == 1)
         return (uint8_t)((s_bytLast & 0xF8) | ((s_uWord >> 8) & 1) |
                          (s_bFilled ? 0x02 : 0x04));
