@@ -1554,6 +1554,9 @@ namespace GraphCtrl
 						// Converts the clip's pixel span back to data indexes; a curve shifted by
 						// XOFFSET starts that many points earlier in its own array.
 						dStartPt = (int)(e.ClipRectangle.X/XSCALE);
+						// Mono does not cut the clip to the panel: a cursor region left of a
+						// zoom window starts at a negative X.
+						if (dStartPt < 0) dStartPt = 0;
 						dEndPt = (int)((e.ClipRectangle.X + e.ClipRectangle.Width)/XSCALE);
 					}
 					else

@@ -327,9 +327,14 @@ namespace MTDR
             else
             {
                 m_bZoom = false;
+                // Since vCopy_graph the overview shares the main graph's offset and colour
+                // arrays; it gets its own before vDraw_unzoomed clears it.
+                m_grphCtrlWrld.YOffset = new int[GraphCtrl.GraphCtrl.MAXCURVES];
+                m_grphCtrlWrld.TraceColors = new Color[GraphCtrl.GraphCtrl.MAXCURVES];
                 m_clsGraph.vDraw_unzoomed();
                 vSet_zoom_layout(false);
-                m_grphCtrl.Redraw();
+                // vDraw_unzoomed reloads all three TDR traces, shown or not.
+                vRedraw_mode_data();
             }
         }
 
@@ -1451,6 +1456,8 @@ namespace MTDR
             vZoom(false);
 
             Program.s_clsData.vSave_mode_params();
+            // Cleared before the restore: ClearData zeroes the graph's Y offsets.
+            m_grphCtrl.ClearData();
             eMode ePrev = Program.s_eMode;
             Program.s_eMode = eNew;
             // Restores offsets, cursors, per-mode values and the cursor-offset state.
@@ -1474,7 +1481,6 @@ namespace MTDR
             Program.s_clsData.vSet_clock(Program.s_clsData.RangeIndex, eNew);
             vUpdate_range_hw(Program.s_clsData.RangeIndex, false);
 
-            m_grphCtrl.ClearData();
             m_grphCtrl.GraphUpperRightText = "";
 
             vSet_mode_hardware();
@@ -1734,7 +1740,9 @@ namespace MTDR
                     m_grphCtrl.vMove_curve_down(m_iMoveCurve, s);
                     if (m_bZoom)
                     {
-                        m_grphCtrlWrld.vMove_curve_down(m_iMoveCurve, s);
+                        // While zoomed the overview shares the main graph's Y offsets
+                        // (vCopy_graph), so it is only redrawn.
+                        m_grphCtrlWrld.Redraw();
                     }
                 }
                 else
@@ -1742,7 +1750,7 @@ namespace MTDR
                     m_grphCtrl.vMove_curve_up(m_iMoveCurve, s);
                     if (m_bZoom)
                     {
-                        m_grphCtrlWrld.vMove_curve_up(m_iMoveCurve, s);
+                        m_grphCtrlWrld.Redraw();
                     }
                 }
             }

@@ -867,8 +867,9 @@ namespace MTDR
           if (m_frmMTDR.Zoom)
           {
             // Back clears the zoom only when the window covers the full data range. Otherwise the
-            // zoom stays in place after the panel closes.
-            if (m_frmMTDR.m_grphCtrlWrld.ZoomLeft == 0 && m_frmMTDR.m_grphCtrlWrld.ZoomRight >= m_frmMTDR.m_grphCtrlWrld.MaxDataPoints)
+            // zoom stays in place after the panel closes. The last data point is MaxDataPoints - 1,
+            // where zoom-in and a one-point expand put the right edge.
+            if (m_frmMTDR.m_grphCtrlWrld.ZoomLeft == 0 && m_frmMTDR.m_grphCtrlWrld.ZoomRight >= m_frmMTDR.m_grphCtrlWrld.MaxDataPoints - 1)
             {
               m_frmMTDR.vZoom(false);
             }
