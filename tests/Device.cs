@@ -82,6 +82,11 @@ namespace MTDR.Tests
             tmr.Interval = 100;
             tmr.Tick += delegate
             {
+                // The main form's constructor pumps messages before any form is shown.
+                if (Application.OpenForms.Count == 0 || !Top.Visible)
+                {
+                    return;
+                }
                 try
                 {
                     if (steps == null)

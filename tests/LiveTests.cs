@@ -28,9 +28,9 @@ namespace MTDR.Tests
         {
             int[] iarrA = iarrTdr_wave(128, 80, 60);
             int[] iarrB = iarrTdr_wave(128, 40, -80);
-            vStart("StartupMode=1\nTDR_1ph_3ph=3\n");
+            vStart("StartupMode=1\n");
             vWrite(iarrA);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -80,7 +80,7 @@ namespace MTDR.Tests
             }
             vStart("RangeIndexARC=5\nDART=True\n");
             vWrite(iarrAB);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -120,7 +120,7 @@ namespace MTDR.Tests
             int[] iarr = iarrSurge_wave(128, 30);
             vStart("StartupMode=2\n");
             vWrite(iarr);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 foreach (object o in Capture(Keys.Return))
@@ -140,7 +140,7 @@ namespace MTDR.Tests
             int[] iarrB = iarrSurge_wave(128, 60);
             vStart("StartupMode=4\nInvertVoltageDecay=True\n");
             vWrite(iarrA);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 foreach (object o in Capture(Keys.Return))
@@ -171,7 +171,7 @@ namespace MTDR.Tests
             int[] iarrOn = iarrSurge_wave(128, 60);
             vStart("StartupMode=3\n");
             vWrite(iarrOff);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -205,7 +205,7 @@ namespace MTDR.Tests
             int[] iarr = iarrTdr_wave(128, 80, 60);
             vStart("StartupMode=1\nPulseWidthIndexTDR=2,2,2\nGainIndexTDR=5,5,5\n");
             vWrite(iarr);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -250,7 +250,7 @@ namespace MTDR.Tests
             int[] iarr = iarrTdr_wave(128, 80, 60);
             vStart("StartupMode=1\nDistanceUnits=1\n");
             vWrite(iarr);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 GraphCtrl.GraphCtrl g = Device.Main.m_grphCtrl;
@@ -299,7 +299,7 @@ namespace MTDR.Tests
             }
             vStart("StartupMode=1\nAutoRangeStartup=True\n");
             vWrite(iarr);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -327,7 +327,7 @@ namespace MTDR.Tests
         {
             int[] iarr = iarrTdr_wave(8192, 3000, -60);
             vStart("RangeIndexARC=6\n");
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -366,7 +366,7 @@ namespace MTDR.Tests
             int[] iarr = iarrSurge_wave(128, 30);
             vStart("StartupMode=2\nRangeIndexCI=11\n");
             vWrite(iarr);
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 foreach (object o in Capture(Keys.Return))
@@ -391,7 +391,7 @@ namespace MTDR.Tests
         public void Fixed_ranges_show_the_table_value_in_km_from_1000_m()
         {
             vStart("StartupMode=1\nUseFixedRanges=True\nDistanceUnits=1\nRangeIndexTDR=2\n");
-            Device.vRun(delegate { return After_start(Script()); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -402,22 +402,6 @@ namespace MTDR.Tests
                 yield return null;
                 Assert.Equal("1 km", Device.strText(frm, "lblRange"));
                 Assert.Equal(3, iReg(5, 3));
-            }
-        }
-
-        /// <summary>
-        /// Runs the script once the main form is shown: its constructor pumps messages (the
-        /// right cursor redraw), so the harness's first ticks can come before the form is up.
-        /// </summary>
-        static IEnumerable After_start(IEnumerable script)
-        {
-            while ((Device.Main == null) || !Device.Main.Visible)
-            {
-                yield return null;
-            }
-            foreach (object o in script)
-            {
-                yield return o;
             }
         }
 
