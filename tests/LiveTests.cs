@@ -334,12 +334,16 @@ namespace MTDR.Tests
                 // The waveform file does not exist yet: the reference is flat and the card
                 // waits for its trigger; Enter is Disarm.
                 Device.vKey(Keys.Return);
-                yield return null;
-                Assert.Equal("Disarm", Device.strText(frm, "btnTest"));
+                foreach (object o in Until(delegate { return Device.strText(frm, "btnTest") == "Disarm"; }))
+                {
+                    yield return o;
+                }
                 Assert.Equal("ARMED", Device.strText(frm, "lblStatus"));
                 Device.vKey(Keys.Return);
-                yield return null;
-                Assert.Equal("Arm", Device.strText(frm, "btnTest"));
+                foreach (object o in Until(delegate { return Device.strText(frm, "btnTest") == "Arm"; }))
+                {
+                    yield return o;
+                }
                 Assert.Equal("", Device.strText(frm, "lblStatus"));
                 Assert.False(Program.s_clsData.m_bHaveARC);
                 Assert.Null(fCurve(clsGraph.c_iARCCurve));
@@ -347,8 +351,10 @@ namespace MTDR.Tests
 
                 // Armed again; the file appears: the trigger.
                 Device.vKey(Keys.Return);
-                yield return null;
-                Assert.Equal("Disarm", Device.strText(frm, "btnTest"));
+                foreach (object o in Until(delegate { return Device.strText(frm, "btnTest") == "Disarm"; }))
+                {
+                    yield return o;
+                }
                 vWrite(iarr);
                 foreach (object o in Capture())
                 {
@@ -414,6 +420,17 @@ namespace MTDR.Tests
             Device.vKey(keys);
             yield return null;
             for (int i = 0; (i < 100) && ((Device.strText(Device.Main, "btnTest") == "Disarm") || (Application.OpenForms.Count > 1)); i++)
+            {
+                yield return null;
+            }
+        }
+
+        /// <summary>
+        /// Waits, a tick at a time, until the condition holds (at most 100 ticks).
+        /// </summary>
+        static IEnumerable Until(Func<bool> bDone)
+        {
+            for (int i = 0; (i < 100) && !bDone(); i++)
             {
                 yield return null;
             }

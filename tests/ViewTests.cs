@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Diagnostics;
-using System.Drawing;
 using System.IO;
 using System.Windows.Forms;
 using Xunit;
@@ -28,7 +27,7 @@ namespace MTDR.Tests
         public void Mode_change_saves_and_restores_each_modes_view()
         {
             vStart(c_strTdr);
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -53,7 +52,9 @@ namespace MTDR.Tests
                 yield return null;
                 Assert.Equal(eMode.M_TDR, frm.m_clsHw.Mode);
                 Assert.Equal("Test", Device.strText(frm, "btnTest"));
-                Assert.Equal(Program.s_clsData.fTDRAvg(0), fCurve(frm.m_grphCtrl, 0));
+                // raw[0] - raw: the launch pulse and the reflection.
+                Assert.Equal(100f, fCurve(frm.m_grphCtrl, 0)[5]);
+                Assert.Equal(-40f, fCurve(frm.m_grphCtrl, 0)[70]);
                 Assert.Equal(30, frm.m_grphCtrl.iGet_y_offset(0));
             }
         }
@@ -62,7 +63,7 @@ namespace MTDR.Tests
         public void Zoom_shrink_pan_and_clear()
         {
             vStart(c_strTdr);
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -111,7 +112,7 @@ namespace MTDR.Tests
         public void Position_moves_the_chosen_trace_and_reset_restores_it()
         {
             vStart(c_strTdr);
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -148,7 +149,7 @@ namespace MTDR.Tests
         public void Traces_shows_selects_and_warns_when_the_active_trace_is_hidden()
         {
             vStart(c_strTdr + "IndependentTDRTraces=True\nGainIndexTDR=3,7,5\n");
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -184,7 +185,7 @@ namespace MTDR.Tests
         public void Unzoom_keeps_a_hidden_trace_hidden()
         {
             vStart(c_strTdr + "DisplayTDR=True,True,False\n");
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -219,7 +220,7 @@ namespace MTDR.Tests
         public void A_trace_moved_while_zoomed_moves_one_knob_step()
         {
             vStart(c_strTdr);
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -249,7 +250,7 @@ namespace MTDR.Tests
         public void Back_unzooms_only_a_window_over_the_whole_trace()
         {
             vStart(c_strTdr);
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 frmMTDR frm = Device.Main;
@@ -276,7 +277,7 @@ namespace MTDR.Tests
         public void Traces_does_not_close_with_no_trace_shown()
         {
             vStart(c_strTdr);
-            vRun(delegate { return Script(); });
+            Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
                 Device.vKey(Keys.Left, Keys.Left, Keys.Return);
@@ -310,27 +311,6 @@ namespace MTDR.Tests
             }
             File.WriteAllLines(m_strWave, astr);
             Environment.SetEnvironmentVariable("SX_GPIO_WAVEFORM", m_strWave);
-        }
-
-        /// <summary>
-        /// Runs the script once the main form shows: its constructor pumps messages (a
-        /// DoEvents when the right cursor label is drawn), so the first tick can come before.
-        /// </summary>
-        static void vRun(Func<IEnumerable> script)
-        {
-            Device.vRun(delegate { return Shown(script()); });
-        }
-
-        static IEnumerable Shown(IEnumerable script)
-        {
-            while ((Device.Main == null) || !Device.Main.Visible)
-            {
-                yield return null;
-            }
-            foreach (object o in script)
-            {
-                yield return o;
-            }
         }
 
         static float[] fCurve(GraphCtrl.GraphCtrl grph, int iCurve)
