@@ -80,8 +80,19 @@ namespace MTDR.Tests
             IEnumerator steps = null;
             Timer tmr = new Timer();
             tmr.Interval = 100;
+            bool bClosing = false;
             tmr.Tick += delegate
             {
+                // One form a tick from the top, so each dialog's own loop ends before the form
+                // under it closes.
+                if (bClosing)
+                {
+                    if (Application.OpenForms.Count > 0)
+                    {
+                        Top.Close();
+                    }
+                    return;
+                }
                 // The main form's constructor pumps messages before any form is shown.
                 if (Application.OpenForms.Count == 0 || !Top.Visible)
                 {
@@ -102,12 +113,8 @@ namespace MTDR.Tests
                 {
                     s_ex = ex;
                 }
-                tmr.Stop();
+                bClosing = true;
                 frmMTDR.s_bCancel = true;
-                for (int i = Application.OpenForms.Count - 1; i >= 0; i--)
-                {
-                    Application.OpenForms[i].Close();
-                }
             };
             System.Threading.ThreadExceptionEventHandler onEx = delegate(object o, System.Threading.ThreadExceptionEventArgs e) { s_ex = e.Exception; };
             Application.ThreadException += onEx;

@@ -144,13 +144,6 @@ namespace MTDR {
         //
         //==========================================================================================
         private void vRead_data_file (string strFile) {
-            eErrors eError = Program.s_clsData.eReadData(strFile);
-
-            if (eError != eErrors.ERR_NONE) {
-                Program.eShowMsgBox(Program.s_clsData.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
-                return;
-            }
-
             m_frmMTDR.vZoom(false);
             m_frmMTDR.m_grphCtrl.GraphUpperRightText = "";
             m_frmMTDR.m_grphCtrl.ClearData(); // Clear breadcrumb trace and trace counter
@@ -161,6 +154,14 @@ namespace MTDR {
             // Gives the UI a chance to repaint the cleared graphs before the loaded settings are
             // applied and the traces redrawn.
             Application.DoEvents();
+            // Read into the cleared graphs: the file sets their cursors, offsets and annotations.
+            eErrors eError = Program.s_clsData.eReadData(strFile);
+
+            if (eError != eErrors.ERR_NONE) {
+                Program.eShowMsgBox(Program.s_clsData.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
+                return;
+            }
+
             m_frmMTDR.m_clsGraph.vEnable_annotations(false, -1);
             m_frmMTDR.m_clsAnl.vReset();
 

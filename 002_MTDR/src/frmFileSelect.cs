@@ -74,6 +74,8 @@ namespace MTDR
                 else
                 {
                     strDrive = "\\hard disk\\Applications\\MTDR\\Data\\";
+                    // The first save makes the folder; until then it lists as empty.
+                    Directory.CreateDirectory(strDrive);
                 }
                 string strFilterExt = "*.MTDR";
                 // Preset entries go first, then data files, then CSV files, with no extension
