@@ -171,7 +171,10 @@ namespace MTDRUpdate
                     {
                         try
                         {
-                            System.Diagnostics.Process.Start(c_strMTDRDir + c_strMTDRPgm, "");
+                            // Mono takes the started program's folder, where it looks for
+                            // GraphCtrl.dll, from the path as written: only with '/' is it the
+                            // program folder.
+                            System.Diagnostics.Process.Start(c_strMTDRDir.Replace('\\', '/') + c_strMTDRPgm, "");
                         }
                         catch
                         {
