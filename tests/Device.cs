@@ -135,6 +135,31 @@ namespace MTDR.Tests
         }
 
         /// <summary>
+        /// Steps until bDone holds and one step more, so a dialog's loop has returned before the
+        /// script goes on (or ends and the harness closes the forms).
+        /// </summary>
+        public static IEnumerable Until(Func<bool> bDone)
+        {
+            for (int i = 0; !bDone(); i++)
+            {
+                if (i == 300)
+                {
+                    // The dialogs are closed one a step, so each one's loop has returned before
+                    // the failure ends the run and the harness closes the main form.
+                    string strTop = Device.Top.Name;
+                    while (Device.Top != Device.Main)
+                    {
+                        Device.Top.Close();
+                        yield return null;
+                    }
+                    throw new TimeoutException("still waiting on " + strTop);
+                }
+                yield return null;
+            }
+            yield return null;
+        }
+
+        /// <summary>
         /// The text of a control of the form by its name.
         /// </summary>
         public static string strText(Form frm, string strName)

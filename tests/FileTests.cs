@@ -35,46 +35,21 @@ namespace MTDR.Tests
         }
 
         /// <summary>
-        /// Steps until bDone holds and one step more, so a dialog's loop has returned before the
-        /// script goes on (or ends and the harness closes the forms).
-        /// </summary>
-        static IEnumerable Until(Func<bool> bDone)
-        {
-            for (int i = 0; !bDone(); i++)
-            {
-                if (i == 300)
-                {
-                    // The dialogs are closed one a step, so each one's loop has returned before
-                    // the failure ends the run and the harness closes the main form.
-                    string strTop = Device.Top.Name;
-                    while (Device.Top != Device.Main)
-                    {
-                        Device.Top.Close();
-                        yield return null;
-                    }
-                    throw new TimeoutException("still waiting on " + strTop);
-                }
-                yield return null;
-            }
-            yield return null;
-        }
-
-        /// <summary>
         /// The first step may come while the main form's constructor pumps messages.
         /// </summary>
         static IEnumerable Started()
         {
-            return Until(delegate { return Device.Main != null && Device.Main.Visible; });
+            return Device.Until(delegate { return Device.Main != null && Device.Main.Visible; });
         }
 
         static IEnumerable On_top(string strForm)
         {
-            return Until(delegate { return Device.Top.Name == strForm; });
+            return Device.Until(delegate { return Device.Top.Name == strForm; });
         }
 
         static IEnumerable On_main()
         {
-            return Until(delegate { return Device.Top == Device.Main; });
+            return Device.Until(delegate { return Device.Top == Device.Main; });
         }
 
         static Keys[] akRepeat(Keys k, int iCount, Keys kLast)
@@ -152,7 +127,7 @@ namespace MTDR.Tests
         {
             foreach (object o in Started()) yield return o;
             Device.vKey(Keys.Return);
-            foreach (object o in Until(delegate { return Program.s_clsData.m_bHaveTDR1; })) yield return o;
+            foreach (object o in Device.Until(delegate { return Program.s_clsData.m_bHaveTDR1; })) yield return o;
             Device.vKey(c_akFile);
             foreach (object o in On_top("frmFile")) yield return o;
             Device.vKey(akMenu(c_iSave));
@@ -233,7 +208,7 @@ namespace MTDR.Tests
             {
                 foreach (object o in Started()) yield return o;
                 Device.vKey(Keys.Return);
-                foreach (object o in Until(delegate { return Device.strText(Device.Main, "lblARCTraceNum") != ""; })) yield return o;
+                foreach (object o in Device.Until(delegate { return Device.strText(Device.Main, "lblARCTraceNum") != ""; })) yield return o;
                 // Trace #, three frames on, then File (Test, Mode, Position, Zoom, File).
                 Device.vKey(Keys.Right, Keys.Return, Keys.Right, Keys.Right, Keys.Right, Keys.Return);
                 Device.vKey(akRepeat(Keys.Left, 5, Keys.Return));
@@ -274,7 +249,7 @@ namespace MTDR.Tests
             {
                 foreach (object o in Started()) yield return o;
                 Device.vKey(Keys.Return);
-                foreach (object o in Until(delegate { return Program.s_clsData.m_bHaveTDR1; })) yield return o;
+                foreach (object o in Device.Until(delegate { return Program.s_clsData.m_bHaveTDR1; })) yield return o;
                 Device.vKey(c_akFile);
                 foreach (object o in On_top("frmFile")) yield return o;
                 Device.vKey(akMenu(c_iJobInfo));
@@ -342,7 +317,7 @@ namespace MTDR.Tests
                 strAsk = strMessage();
                 // The question opens on No; Left goes to Yes.
                 Device.vKey(Keys.Left, Keys.Return);
-                foreach (object o in Until(delegate { return Device.Top.Name == "MMsgBox" && !File.Exists(c_strData + "A1.MTDR"); })) yield return o;
+                foreach (object o in Device.Until(delegate { return Device.Top.Name == "MMsgBox" && !File.Exists(c_strData + "A1.MTDR"); })) yield return o;
                 strMsg = strMessage();
                 Device.vKey(Keys.Return);
                 foreach (object o in On_top("frmFile")) yield return o;
@@ -485,7 +460,7 @@ namespace MTDR.Tests
                 Device.vKey(Keys.Left, Keys.Return);
                 foreach (object o in On_top("frmKeyboard")) yield return o;
                 Device.vKey(Keys.Right, Keys.Right, Keys.Return);
-                foreach (object o in Until(delegate { return Device.Top.Name != "frmKeyboard"; })) yield return o;
+                foreach (object o in Device.Until(delegate { return Device.Top.Name != "frmKeyboard"; })) yield return o;
                 strTop1 = Device.Top.Name;
                 // Cancel, one key further back.
                 Device.vKey(Keys.Return);
@@ -493,7 +468,7 @@ namespace MTDR.Tests
                 Device.vKey(Keys.Left, Keys.Return);
                 foreach (object o in On_top("frmKeyboard")) yield return o;
                 Device.vKey(Keys.Right, Keys.Return);
-                foreach (object o in Until(delegate { return Device.Top.Name != "frmKeyboard"; })) yield return o;
+                foreach (object o in Device.Until(delegate { return Device.Top.Name != "frmKeyboard"; })) yield return o;
                 strTop2 = Device.Top.Name;
                 Device.vKey(akBack(c_iSave));
                 foreach (object o in On_main()) yield return o;
@@ -516,7 +491,7 @@ namespace MTDR.Tests
                 Device.vKey(akMenu(c_iSave));
                 foreach (object o in On_top("frmFileSelect")) yield return o;
                 Device.vKey(Keys.Left, Keys.Return);
-                foreach (object o in Until(delegate { return Device.Top is frmKeyboard_ru_RU; })) yield return o;
+                foreach (object o in Device.Until(delegate { return Device.Top is frmKeyboard_ru_RU; })) yield return o;
                 // The second letter, then back past the first and round to Enter.
                 Device.vKey(Keys.Left, Keys.Return, Keys.Right, Keys.Right, Keys.Right, Keys.Return);
                 foreach (object o in On_main()) yield return o;
@@ -571,7 +546,7 @@ namespace MTDR.Tests
                 uPhase = Device.Main.m_clsHw.uGetPhase();
                 // Test (from File: Zoom, Position, Traces, Mode, Test) now captures inverted.
                 Device.vKey(akRepeat(Keys.Right, 5, Keys.Return));
-                foreach (object o in Until(delegate { return Program.s_clsData.m_bHaveTDR1; })) yield return o;
+                foreach (object o in Device.Until(delegate { return Program.s_clsData.m_bHaveTDR1; })) yield return o;
                 fInverted = Program.s_clsData.m_farrTDRAvg1[1];
                 Device.vKey(akRepeat(Keys.Left, 4, Keys.Left));
                 foreach (object o in Service_menu()) yield return o;

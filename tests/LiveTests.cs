@@ -334,13 +334,13 @@ namespace MTDR.Tests
                 // The waveform file does not exist yet: the reference is flat and the card
                 // waits for its trigger; Enter is Disarm.
                 Device.vKey(Keys.Return);
-                foreach (object o in Until(delegate { return Device.strText(frm, "btnTest") == "Disarm"; }))
+                foreach (object o in Device.Until(delegate { return Device.strText(frm, "btnTest") == "Disarm"; }))
                 {
                     yield return o;
                 }
                 Assert.Equal("ARMED", Device.strText(frm, "lblStatus"));
                 Device.vKey(Keys.Return);
-                foreach (object o in Until(delegate { return Device.strText(frm, "btnTest") == "Arm"; }))
+                foreach (object o in Device.Until(delegate { return Device.strText(frm, "btnTest") == "Arm"; }))
                 {
                     yield return o;
                 }
@@ -351,7 +351,7 @@ namespace MTDR.Tests
 
                 // Armed again; the file appears: the trigger.
                 Device.vKey(Keys.Return);
-                foreach (object o in Until(delegate { return Device.strText(frm, "btnTest") == "Disarm"; }))
+                foreach (object o in Device.Until(delegate { return Device.strText(frm, "btnTest") == "Disarm"; }))
                 {
                     yield return o;
                 }
@@ -420,17 +420,6 @@ namespace MTDR.Tests
             Device.vKey(keys);
             yield return null;
             for (int i = 0; (i < 100) && ((Device.strText(Device.Main, "btnTest") == "Disarm") || (Application.OpenForms.Count > 1)); i++)
-            {
-                yield return null;
-            }
-        }
-
-        /// <summary>
-        /// Waits, a tick at a time, until the condition holds (at most 100 ticks).
-        /// </summary>
-        static IEnumerable Until(Func<bool> bDone)
-        {
-            for (int i = 0; (i < 100) && !bDone(); i++)
             {
                 yield return null;
             }
