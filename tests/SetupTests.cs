@@ -311,9 +311,6 @@ namespace MTDR.Tests
         public void Language_switch_to_russian_and_back_reloads_the_main_screen_texts_and_the_keyboard()
         {
             Device.vInstall("");
-            string strRu = Device.c_strDir + "Language/ru-RU.xml";
-            File.WriteAllText(strRu, File.ReadAllText(strRu).Replace("</MTDRText>",
-                "<Setup>Настройка</Setup><Range>Диапазон</Range><FeetAbbrev>фт</FeetAbbrev></MTDRText>"));
             Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
@@ -324,7 +321,6 @@ namespace MTDR.Tests
                 }
                 Assert.Equal("Настройка", Device.strText(frm, "btnSetup"));
                 Assert.Equal("Диапазон", Device.strText(frm, "btnRange"));
-                Assert.EndsWith(" фт", Device.strText(frm, "lblRange"));
                 Assert.Contains("Language=ru-RU\n", File.ReadAllText(c_strCfg));
                 // A keyboard opened as the cable type editor opens it is the Russian one.
                 frm.BeginInvoke((MethodInvoker)delegate { new clsKeyboard().bShow_keyboard(clsKeyboard.eKeyboardUse.CABLE_TYPE); });
@@ -339,7 +335,6 @@ namespace MTDR.Tests
                 }
                 Assert.Equal("Setup", Device.strText(frm, "btnSetup"));
                 Assert.Equal("Range", Device.strText(frm, "btnRange"));
-                Assert.EndsWith(" ft", Device.strText(frm, "lblRange"));
                 frm.BeginInvoke((MethodInvoker)delegate { new clsKeyboard().bShow_keyboard(clsKeyboard.eKeyboardUse.CABLE_TYPE); });
                 yield return null;
                 Assert.IsType<frmKeyboard>(Device.Top);

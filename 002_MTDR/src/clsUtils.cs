@@ -485,7 +485,9 @@ namespace MTDR
                             {
                                 try
                                 {
-                                    System.Diagnostics.Process.Start("\\hard disk\\Applications\\MTDR\\MTDRUpdate.exe", "");
+                                    // Mono names the started program after the path as written: only
+                                    // with '/' is its name the program's own, which its version reads.
+                                    System.Diagnostics.Process.Start("\\hard disk\\Applications\\MTDR\\MTDRUpdate.exe".Replace('\\', '/'), "");
                                 }
                                 catch
                                 {
