@@ -63,13 +63,18 @@ namespace MTDR.Tests
         }
 
         [Fact]
-        public void Missing_update_file_shows_the_error_text()
+        public void Missing_or_short_update_file_shows_the_error_text()
         {
             File.Delete("/hard disk/Applications/MTDR/MTDRUpdateFile.txt");
 
             string strStatus = strRun_update();
 
             Assert.StartsWith("There were errors, a log file has been created.", strStatus);
+
+            // A file without the destination line is a read error, not a crash in the copy.
+            File.WriteAllText("/hard disk/Applications/MTDR/MTDRUpdateFile.txt", "\\USB Storage\\Update\\\n");
+            Assert.StartsWith("There were errors, a log file has been created.", strRun_update());
+            Assert.False(File.Exists(c_strDest + "VelolcityTbl.txt"));
         }
     }
 }

@@ -560,7 +560,7 @@ namespace MTDR.Tests
         public void Updater_close_starts_mtdr_again_from_the_program_folder()
         {
             // MTDR installed as the start command installs it; an update from a folder that
-            // does not exist copies nothing and ends as success.
+            // does not exist copies nothing and ends with the error text.
             Device.vInstall("");
             foreach (string strFile in new string[] { "MTDR.exe", "GraphCtrl.dll", "libSX_GPIO.so", "libcoredll.so" })
             {
@@ -579,10 +579,13 @@ namespace MTDR.Tests
             try
             {
                 frm.Show();
+                Assert.StartsWith("There were errors", Device.strText(frm, "lblUpdateStatus"));
                 // Enter on Close (no USB drive): MTDR starts and keeps running (it waits in the
-                // model selection of a first start) instead of ending for want of GraphCtrl.dll.
+                // model selection of a first start) instead of ending for want of GraphCtrl.dll,
+                // and the updater closes, though the update failed.
                 typeof(Control).GetMethod("OnKeyDown", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
                     .Invoke(frm, new object[] { new KeyEventArgs(Keys.Return) });
+                Assert.False(frm.Visible);
                 System.Threading.Thread.Sleep(3000);
                 Assert.True(bEnd_child("MTDR.exe"));
             }

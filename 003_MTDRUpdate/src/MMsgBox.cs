@@ -172,6 +172,7 @@ namespace MTDRUpdate
             // Draws a 4-pixel red frame inset by 4 pixels on each side.
             Pen blackPen = new Pen(Color.Red, 4);
             e.Graphics.DrawRectangle(blackPen, 4, 4, this.Width - 8, this.Height - 8);
+            blackPen.Dispose();
         }
     }
 }

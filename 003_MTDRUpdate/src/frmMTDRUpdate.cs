@@ -169,12 +169,14 @@ namespace MTDRUpdate
                     }
                     else
                     {
+                        Boolean bStarted = false;
                         try
                         {
                             // Mono takes the started program's folder, where it looks for
                             // GraphCtrl.dll, from the path as written: only with '/' is it the
                             // program folder.
                             System.Diagnostics.Process.Start(c_strMTDRDir.Replace('\\', '/') + c_strMTDRPgm, "");
+                            bStarted = true;
                         }
                         catch
                         {
@@ -185,9 +187,9 @@ namespace MTDRUpdate
                             m_bError = true;
                         }
 
-                        // m_bError may already be true from the update, so after a failed update
-                        // Close only shows the error status again and never closes the form.
-                        if (!m_bError)
+                        // The form closes once the main program is started, also after a failed
+                        // update, whose errors are in the log.
+                        if (bStarted)
                         {
                             Close();
                         }
@@ -300,8 +302,6 @@ namespace MTDRUpdate
         private void vCopy_files(String strDestDir, String strSrcDir)
         {
             DirectoryInfo di = new DirectoryInfo(strSrcDir);
-            // If the source folder is missing, nothing is copied and no error is raised, so the
-            // update still reports success.
             if (di.Exists)
             {
                 // Check if any files exist.
@@ -351,6 +351,12 @@ namespace MTDRUpdate
                 }
                 // Copy the subdirectories.
                 vCopy_subdirectory(strDestDir, strSrcDir);
+            }
+            else
+            {
+                vAdd_to_status_list(Program.s_clsLang.strGet_text(eLanguageID.Error)
+                    + " " + Program.s_clsLang.strGet_text(eLanguageID.Source) + ": " + strSrcDir);
+                m_bError = true;
             }
         }
 
@@ -458,26 +464,30 @@ namespace MTDRUpdate
             try
             {
                 sr = new StreamReader(c_strMTDRDir + c_strUpdateFile);
-                // ReadLine returns null at end of file, so a short file leaves a null path. That
-                // fails later in vCopy_files rather than here.
+                // ReadLine returns null at end of file, so a short file leaves a null path and is
+                // a read error.
                 m_strSrc = sr.ReadLine();
                 vAdd_to_status_list(Program.s_clsLang.strGet_text(eLanguageID.Source)
                     + ": " + m_strSrc);
                 m_strDest = sr.ReadLine();
                 vAdd_to_status_list(Program.s_clsLang.strGet_text(eLanguageID.Destination)
                     + ": " + m_strDest);
+                if (m_strDest == null)
+                {
+                    throw new EndOfStreamException();
+                }
             }
             catch
             {
                 String strMsg = "";
-                // A null reader means the file could not be opened. Otherwise the fields being ""
-                // means the failure came before or during the reads.
+                // A null reader means the file could not be opened. Otherwise a field being "" or
+                // null means the failure came before, during or at the end of the reads.
                 if (sr == null)
                 {
                     strMsg = Program.s_clsLang.strGet_text(eLanguageID.ErrOpenFile)
                         + ": " + c_strMTDRDir + c_strUpdateFile;
                 }
-                else if (m_strSrc == "" || m_strDest == "")
+                else if (String.IsNullOrEmpty(m_strSrc) || String.IsNullOrEmpty(m_strDest))
                 {
                     strMsg = Program.s_clsLang.strGet_text(eLanguageID.ErrReadFile)
                         + ": " + c_strMTDRDir + c_strUpdateFile;
