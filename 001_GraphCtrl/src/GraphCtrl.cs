@@ -790,10 +790,13 @@ namespace GraphCtrl
 							j++;
 							pen.Color = ARRCOLOR[i];
 							pen.Width = 1;
-							e.Graphics.DrawLines(pen, ScaleCurve(ARRDATA[i], XOFFSET[i], YOFFSET[i]));
+							// DrawLines needs at least two points.
+							if (ARRDATA[i].Length > 1)
+							{
+								e.Graphics.DrawLines(pen, ScaleCurve(ARRDATA[i], XOFFSET[i], YOFFSET[i]));
+							}
 						}
 					}
-					pen.Dispose();
 				}
 				else
 				{
@@ -838,6 +841,7 @@ namespace GraphCtrl
 					{
 						e.Graphics.DrawImage(bmp, XSIZE-26, YSIZE-50);
 					}
+					bmp.Dispose();
                 }
 
 				System.Reflection.Assembly asmnd;
@@ -847,10 +851,12 @@ namespace GraphCtrl
 					asmnd = System.Reflection.Assembly.GetExecutingAssembly();
 					bmpnd = new System.Drawing.Bitmap(asmnd.GetManifestResourceStream("GraphCtrl.tagend.gif"));
 					e.Graphics.DrawImage(bmpnd, XSIZE-26, YSIZE-26);
+					bmpnd.Dispose();
 				}
 
 				m_bPainting = false;
 			}
+			pen.Dispose();
 		}
 
 		private void GraphCtrl_KeyDown(object sender, System.Windows.Forms.KeyEventArgs e)
@@ -914,6 +920,8 @@ namespace GraphCtrl
 											}
 										}
 										break;
+									case GRSELCURNONE:	//nothing selected
+										break;
 									default:			//move selected curve
 										// Selections above GRSELCUR2 map to curve index GRSELECT -
 										// GRSELCUR2 - 1, so selection 2 is curve 0. The offset is
@@ -961,6 +969,8 @@ namespace GraphCtrl
 											}
 										}
 										break;
+									case GRSELCURNONE:	//nothing selected
+										break;
 									default:			//move selected curve
 										if(XOFFSET[GRSELECT-GRSELCUR2-1]<XCENTER) 
 										{
@@ -985,7 +995,7 @@ namespace GraphCtrl
 							default:		
 								// Vertical nudges apply only to traces, never cursors, and are
 								// limited to plus or minus YCENTER.
-								if(GRSELECT>GRSELCUR2 && YOFFSET[GRSELECT-GRSELCUR2-1] < YCENTER) 
+								if(GRSELECT>GRSELCUR2 && GRSELECT != GRSELCURNONE && YOFFSET[GRSELECT-GRSELCUR2-1] < YCENTER) 
 								{
 									YOFFSET[GRSELECT-GRSELCUR2-1]+=KEYACCEL;
 								}
@@ -1005,7 +1015,7 @@ namespace GraphCtrl
 								break;
 
 							default:		
-								if(GRSELECT>GRSELCUR2 &&YOFFSET[GRSELECT-GRSELCUR2-1]>-YCENTER) 
+								if(GRSELECT>GRSELCUR2 && GRSELECT != GRSELCURNONE &&YOFFSET[GRSELECT-GRSELCUR2-1]>-YCENTER) 
 								{
 									YOFFSET[GRSELECT-GRSELCUR2-1]-=KEYACCEL;
 								}
@@ -1298,6 +1308,7 @@ namespace GraphCtrl
                 SizeF szfSubTitle = e.Graphics.MeasureString(m_strSubTitle, m_fontSubTitle);
                 int iXSubTitle = panel.Right / 2 - (int)(szfSubTitle.Width / 2);
                 e.Graphics.DrawString(m_strSubTitle, m_fontSubTitle, brush, iXSubTitle, this.m_szfTitle.Height + 2);
+                brush.Dispose();
             }
         }
 
@@ -1309,6 +1320,7 @@ namespace GraphCtrl
                 SizeF szfText = e.Graphics.MeasureString(m_strUpperRightText, m_fontUpperRightText);
                 int iXText = panel.Right -(int)szfText.Width - 10;
                 e.Graphics.DrawString(m_strUpperRightText, m_fontUpperRightText, brush, iXText, 1);
+                brush.Dispose();
             }
         }
 
@@ -1409,6 +1421,7 @@ namespace GraphCtrl
 				int iRight = ToXPanelCoords(m_iZoomRight, 0);
 				System.Drawing.SolidBrush brZoomArea = new SolidBrush(Color.Cyan);
 				e.Graphics.FillRectangle(brZoomArea, iLeft, m_iCursorMinPos, iRight - iLeft, m_iCursorMaxPos - m_iCursorMinPos);
+				brZoomArea.Dispose();
 			}
 		}
 
@@ -1458,6 +1471,7 @@ namespace GraphCtrl
 				SizeF szSize = new SizeF();
 				Graphics graphics = this.CreateGraphics();
 				szSize = graphics.MeasureString(m_strRightCursorLabel, m_fontRightCursor);
+				graphics.Dispose();
 
 				m_rectRightCursorLabel.Width = (int)szSize.Width + 1;
 				m_rectRightCursorLabel.Height = (int)(szSize.Height*1.3);
@@ -1491,6 +1505,7 @@ namespace GraphCtrl
 				SizeF szSize = new SizeF();
 				Graphics graphics = this.CreateGraphics();
 				szSize = graphics.MeasureString(m_strLeftCursorLabel, m_fontRightCursor);
+				graphics.Dispose();
 				m_rectLeftCursorLabel.Width = (int)szSize.Width + 1;
 				m_rectLeftCursorLabel.Height = (int)(szSize.Height + 2);
 				m_rectLeftCursorLabel.X = panel.Right - (int)szSize.Width - 1;
@@ -1527,6 +1542,7 @@ namespace GraphCtrl
 			Graphics graphics = this.CreateGraphics();
 			strLabel = this.m_strRightCursorLabel;
 			szSize = graphics.MeasureString(strLabel, m_fontRightCursor);
+			graphics.Dispose();
 
 			m_rectUpdateRegion.X = panel.Right - (int)szSize.Width - 1;
 			m_rectUpdateRegion.Y = 1;
@@ -1775,14 +1791,15 @@ namespace GraphCtrl
             bool bResult = m_clsAnnotation.bDelete(iCurve, iDataPnt);
             m_bDisplayAnnotation = false;
    
-            if (ARRDATA[iCurve] != null)
+            // Annotation indexes are in unzoomed data points, so m_iZoomOffset is subtracted to
+            // index the loaded array; a marker outside it was not drawn.
+            int iAnnotationPos = iDataPnt - m_iZoomOffset;
+            if (ARRDATA[iCurve] != null && iAnnotationPos >= 0 && iAnnotationPos < ARRDATA[iCurve].Length)
             {
-                int iX = ToXPanelCoords(iDataPnt, 0);
-                // Annotation indexes are in unzoomed data points, so m_iZoomOffset is subtracted
-                // to index the loaded array. The +20 and doubled height widen the area that is
-                // cleared.
-                int iY = ToYPanelCoords((int)ARRDATA[iCurve][iDataPnt - m_iZoomOffset], YOffset[iCurve]) + 20;
-                Rectangle rectClear = new Rectangle(iX - 5, iY - m_iAnnotationHeight, 10, 2 * m_iAnnotationHeight);
+                int iX = ToXPanelCoords(iAnnotationPos, 0);
+                int iY = ToYPanelCoords((int)ARRDATA[iCurve][iAnnotationPos], YOffset[iCurve]);
+                // The cleared area is the marker's, widened by the pen width.
+                Rectangle rectClear = new Rectangle(iX - 6, iY - m_iAnnotationHeight - 2, 13, 2 * m_iAnnotationHeight + 5);
                 panel.Invalidate(rectClear);
                 // Pumps messages so the cleared marker is repainted before returning.
                 Application.DoEvents();
@@ -1807,11 +1824,10 @@ namespace GraphCtrl
                 pen = new System.Drawing.Pen(System.Drawing.Color.Black, 1);
             }
 
-            // Requires vInit_annotations to have run first, because m_bAnnotations is allocated
-            // only there.
+            // Before vInit_annotations has run there are no annotations to draw.
             for (int i = 0; i < ARRDATA.Length; i++)
             {
-                if (ARRDATA[i] != null && m_bAnnotations[i])
+                if (ARRDATA[i] != null && m_clsAnnotation != null && m_bAnnotations[i])
                 {
                     iTrace = 0;
                     while (m_clsAnnotation.bGet_next(i, ref iTrace, out stResult))
