@@ -84,12 +84,13 @@ namespace MTDR.Tests
             tmr.Tick += delegate
             {
                 // One form a tick from the top, so each dialog's own loop ends before the form
-                // under it closes.
+                // under it closes; posted, so a question the closing form asks gets the next tick.
                 if (bClosing)
                 {
                     if (Application.OpenForms.Count > 0)
                     {
-                        Top.Close();
+                        Form frmTop = Top;
+                        frmTop.BeginInvoke((MethodInvoker)frmTop.Close);
                     }
                     return;
                 }

@@ -115,6 +115,40 @@ namespace MTDR.Tests
         }
 
         [Fact]
+        public void Arc_arm_with_no_similar_frames_draws_the_dart_of_the_frame_shown()
+        {
+            // No two frames count as similar (MaxDataPntDiff 0), so no groups form and the first
+            // good frame is shown as it was captured.
+            int[] iarrAB = new int[16384];
+            iarrTdr_wave(8192, 6000, 60).CopyTo(iarrAB, 0);
+            iarrTdr_wave(8192, 3000, -60).CopyTo(iarrAB, 8192);
+            float[] farrA = fTdr(iarrAB, 8192, 0);
+            float[] farrB = fTdr(iarrAB, 8192, 1);
+            float[] farrRef = new float[8192];
+            for (int i = 0; i < 8192; i++)
+            {
+                farrRef[i] = (farrA[i] + farrB[i]) / 2;
+            }
+            vStart("RangeIndexARC=5\nDART=True\nMaxDataPntDiff=0\n");
+            vWrite(iarrAB);
+            Device.vRun(delegate { return Script(); });
+            IEnumerable Script()
+            {
+                Device.vKey(Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Return);
+                yield return null;
+                Device.vKey(Keys.Right, Keys.Return);
+                yield return null;
+                foreach (object o in Capture(Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Return))
+                {
+                    yield return o;
+                }
+                Assert.Equal(0u, Device.Main.m_clsAnl.m_uiNumGoodARCTraces);
+                Assert.Equal(farrA, fCurve(clsGraph.c_iARCCurve));
+                Assert.Equal(fDiff(farrA, farrRef), fCurve(clsGraph.c_iDARTCurve));
+            }
+        }
+
+        [Fact]
         public void Current_impulse_arm_draws_the_surge_input_capture()
         {
             int[] iarr = iarrSurge_wave(128, 30);

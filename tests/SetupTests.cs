@@ -157,6 +157,8 @@ namespace MTDR.Tests
         public void Choosing_a_cable_type_sets_the_velocity_and_the_cable_type_label()
         {
             Device.vInstall("");
+            // A blank line in the table is skipped.
+            File.WriteAllText(c_strTbl, "EPR,25.0,500 kcmil,54.00\n\nPILC,0.0,,50.00\nXLPE,15.0,1/0,52.50\n\n");
             Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
@@ -183,7 +185,17 @@ namespace MTDR.Tests
         public void New_edit_and_delete_change_the_table_and_write_the_table_file()
         {
             Device.vInstall("");
-            Device.vRun(delegate { return Script(); });
+            // The table keeps '.' as its decimal point under a culture that writes ','.
+            System.Globalization.CultureInfo ciWas = System.Threading.Thread.CurrentThread.CurrentCulture;
+            System.Threading.Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+            try
+            {
+                Device.vRun(delegate { return Script(); });
+            }
+            finally
+            {
+                System.Threading.Thread.CurrentThread.CurrentCulture = ciWas;
+            }
             IEnumerable Script()
             {
                 foreach (object o in Open_table_editor())
@@ -225,11 +237,39 @@ namespace MTDR.Tests
                 Device.vKey(Keys.Left, Keys.Return);
                 yield return null;
                 Assert.Equal("EPR,25.0,500 kcmil,54.00\nPILC,0.0,,50.00\nXLPE,15.0,1/0,52.50\n", File.ReadAllText(c_strTbl));
-                // Back out: the editor, Cable Types, Preferences.
+
+                // Edit EPR (Insulation "EPRA"), then delete PILC: the delete waits for the edit's
+                // save question, and No there leaves the table file as it was.
+                Device.vKey(Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Return);
+                yield return null;
+                foreach (object o in Open(Keys.Left, Keys.Left, Keys.Return, Keys.Left, Keys.Return))
+                {
+                    yield return o;
+                }
+                Device.vKey(Keys.Return, Keys.Right, Keys.Right, Keys.Return);
+                yield return null;
+                Assert.Equal("EPRA", Program.s_clsCT.ctGet_CableType(0).strInsulation);
+                Device.vKey(Keys.Right, Keys.Return);
+                yield return null;
+                foreach (object o in Open(Keys.Left, Keys.Left, Keys.Left, Keys.Return, Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Return))
+                {
+                    yield return o;
+                }
+                Device.vKey(Keys.Left, Keys.Return);
+                yield return null;
+                Assert.Equal(2, Program.s_clsCT.NumCableTypes);
+                Assert.Equal("EPR,25.0,500 kcmil,54.00\nPILC,0.0,,50.00\nXLPE,15.0,1/0,52.50\n", File.ReadAllText(c_strTbl));
+                // Back out: the editor (No to saving), Cable Types, Preferences.
                 foreach (object o in Open(Keys.Left, Keys.Return))
                 {
                     yield return o;
                 }
+                foreach (object o in Open(Keys.Right, Keys.Return))
+                {
+                    yield return o;
+                }
+                Assert.Equal("EPR,25.0,500 kcmil,54.00\nPILC,0.0,,50.00\nXLPE,15.0,1/0,52.50\n", File.ReadAllText(c_strTbl));
+                Assert.Equal(3, Program.s_clsCT.NumCableTypes);
                 foreach (object o in Back_to_main())
                 {
                     yield return o;
@@ -308,9 +348,31 @@ namespace MTDR.Tests
         }
 
         [Fact]
+        public void A_default_cable_type_too_wide_for_its_box_is_cut_back_to_a_comma()
+        {
+            Device.vInstall("DefCableType=CROSS-LINKED POLYETHYLENE WITH LEAD SHEATH,35.0,750 kcmil,56.00\n");
+            Device.vRun(delegate { return Script(); });
+            IEnumerable Script()
+            {
+                foreach (object o in Open_cable_types())
+                {
+                    yield return o;
+                }
+                foreach (object o in Open(Keys.Right, Keys.Return))
+                {
+                    yield return o;
+                }
+                Assert.EndsWith("CROSS-LINKED POLYETHYLENE WITH LEAD SHEATH,", Device.strText(Device.Top, "txtLoadDefaults"));
+            }
+        }
+
+        [Fact]
         public void Language_switch_to_russian_and_back_reloads_the_main_screen_texts_and_the_keyboard()
         {
             Device.vInstall("");
+            // The English file lists no letter variants for the keyboard.
+            string strEn = Device.c_strDir + "Language/en-US.xml";
+            File.WriteAllText(strEn, File.ReadAllText(strEn).Replace("</Languages>", "</Languages>\n  <OverloadedChars></OverloadedChars>"));
             Device.vRun(delegate { return Script(); });
             IEnumerable Script()
             {
@@ -366,6 +428,7 @@ namespace MTDR.Tests
                 {
                     yield return o;
                 }
+                frmConfig frmCfg = (frmConfig)Device.Top;
                 // Velocity units (VP2 is disabled in percent): % -> ft/us -> m/us.
                 Device.vKey(Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right, Keys.Right,
                     Keys.Return, Keys.Left, Keys.Left, Keys.Return);
@@ -387,6 +450,7 @@ namespace MTDR.Tests
                 Device.vKey(kLeft(5, Keys.Return));
                 yield return null;
                 Assert.Equal("Vp/2", Device.strText(frm, "lblVp"));
+                Assert.True(frmCfg.VelUnitsChanged && frmCfg.DistUnitsChanged && frmCfg.VP2Changed);
             }
             string strCfg = File.ReadAllText(c_strCfg);
             Assert.Contains("DistanceUnits=1\n", strCfg);
@@ -415,6 +479,7 @@ namespace MTDR.Tests
                 {
                     yield return o;
                 }
+                frmConfig frmCfg = (frmConfig)Device.Top;
                 // Back -> Update -> Auto Range on Startup -> Fixed Ranges -> International Keyboard.
                 Device.vKey(Keys.Right, Keys.Right, Keys.Return, Keys.Right, Keys.Return, Keys.Right, Keys.Return);
                 yield return null;
@@ -423,6 +488,7 @@ namespace MTDR.Tests
                 Assert.False(Program.s_clsData.AutoRange);
                 Device.vKey(kLeft(4, Keys.Return));
                 yield return null;
+                Assert.True(frmCfg.UseFixedRangesChanged);
             }
             string strCfg = File.ReadAllText(c_strCfg);
             Assert.Contains("UseFixedRanges=True\n", strCfg);
@@ -1002,7 +1068,7 @@ namespace MTDR.Tests
         }
 
         [DllImport("coredll.dll")]
-        static extern uint SetSystemTime(ref SYSTEMTIME st);
+        static extern uint SetLocalTime(ref SYSTEMTIME st);
 
         /// <summary>
         /// Puts the program's clock (the offset the coredll stand-in keeps in this process) back
@@ -1019,7 +1085,7 @@ namespace MTDR.Tests
             st.wMinute = (ushort)dt.Minute;
             st.wSecond = (ushort)dt.Second;
             st.wMilliseconds = (ushort)dt.Millisecond;
-            SetSystemTime(ref st);
+            SetLocalTime(ref st);
         }
 
         #endregion helpers

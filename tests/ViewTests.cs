@@ -109,6 +109,31 @@ namespace MTDR.Tests
         }
 
         [Fact]
+        public void Zoom_expand_at_the_end_of_the_trace_opens_the_window_to_its_start()
+        {
+            vStart(c_strTdr);
+            Device.vRun(delegate { return Script(); });
+            IEnumerable Script()
+            {
+                frmMTDR frm = Device.Main;
+                GraphCtrl.GraphCtrl grphWrld = frm.m_grphCtrlWrld;
+                Device.vKey(Keys.Return);
+                yield return null;
+                Device.vKey(Keys.Left, Keys.Left, Keys.Left, Keys.Left, Keys.Return);
+                yield return null;
+                Device.vKey(Keys.Right, Keys.Return);
+                yield return null;
+                // The window a little past the start, the right cursor on the last point; two
+                // quick turns out, the second a long step, longer than the way left to 0.
+                grphWrld.ZoomLeft = 5;
+                grphWrld.RightCurPos = 127;
+                Device.vKey(Keys.Left, Keys.Left);
+                yield return null;
+                Assert.Equal(0, grphWrld.ZoomLeft);
+            }
+        }
+
+        [Fact]
         public void Position_moves_the_chosen_trace_and_reset_restores_it()
         {
             vStart(c_strTdr);

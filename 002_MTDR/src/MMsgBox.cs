@@ -210,6 +210,7 @@ namespace MTDR
             // A 4-pixel red frame is drawn inset by 4 pixels on every side, which takes 8 off the
             // width and the height.
             e.Graphics.DrawRectangle(pen, 4, 4, Width - 8, Height - 8);
+            pen.Dispose();
         }
 
         private void vSize_form()

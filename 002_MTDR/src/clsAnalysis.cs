@@ -329,8 +329,8 @@ namespace MTDR
             uint i = 0;
 
             // Same three steps as the start of bFind_cable_end: first rise above the threshold,
-            // top of the pulse, then back under the threshold. Without a try/catch here, a trace
-            // with no such pulse throws IndexOutOfRangeException from the i + 1 reads.
+            // top of the pulse, then back under the threshold. A trace with no such pulse ends at
+            // its last sample.
             while (i < (fData.Length - 1))
             {
                 if ((fData[i + 1] > fData[i]) &&
@@ -341,13 +341,13 @@ namespace MTDR
                 i++;
             }
             i++;
-            while (i < fData.Length)
+            while (i < (fData.Length - 1))
             {
                 if (fData[i + 1] < fData[i])
                     break;
                 i++;
             }
-            while (i < fData.Length)
+            while (i < (fData.Length - 1))
             {
                 if ((fData[i + 1] >= fData[i]) && (fData[i + 1] < (c_fMaxThreshold + m_fZeroValue)))
                     break;
@@ -937,7 +937,9 @@ namespace MTDR
                     Program.s_clsData.m_farrDART = new float[131072];
 
                     uiDartIndex = 0;
-                    if (Program.s_clsCfg.FilterTraces || Program.s_clsCfg.AutoFaultLoc)
+                    // Without groups the fallback frames are shown as captured, so their DART is
+                    // the all-frames one, as in clsData.eReadDataFrame.
+                    if ((Program.s_clsCfg.FilterTraces || Program.s_clsCfg.AutoFaultLoc) && (m_uiNumGoodARCTraces > 0))
                     {
                         // Each group's average trace, minus the averaged TDR trace, is written one
                         // after another into the DART buffer.

@@ -154,8 +154,8 @@ namespace MTDR
 					}
 				}
 			}
-			//file is tab delimited
-			else
+			//file is tab delimited; a blank line holds no entry
+			else if (strLine.Trim() != "")
 			{
 				// Tab format: the first field is a type flag; 0 means insulation, kV, size,
 				// velocity follow, anything else means insulation then velocity only.
@@ -228,11 +228,11 @@ namespace MTDR
 		public string strGet_formatted_cable_type(CABLE_TYPE ct)
 		{
 			string	strType;
-            // Writes kV with one decimal and velocity with two, e.g. kV 15 and velocity 52.5 give
-            // "XLPE,15.0,1/0,52.50".
+            // Writes kV with one decimal and velocity with two, with '.' under any culture, e.g.
+            // kV 15 and velocity 52.5 give "XLPE,15.0,1/0,52.50".
             if (bIs_valid(ct))
-                strType = ct.strInsulation + c_cSeparator + ct.fKV.ToString("N1") + c_cSeparator
-                + ct.strSize + c_cSeparator + ct.fVelocity.ToString("N2");
+                strType = ct.strInsulation + c_cSeparator + ct.fKV.ToString("N1", System.Globalization.CultureInfo.InvariantCulture) + c_cSeparator
+                + ct.strSize + c_cSeparator + ct.fVelocity.ToString("N2", System.Globalization.CultureInfo.InvariantCulture);
             else
                 strType = "";
 
@@ -322,7 +322,7 @@ namespace MTDR
 			{
 				bFlag = false;
 				// Failure here leaves the list unchanged and sets the error text.
-				m_strErr = Program.s_clsLang.strGet_text(eLanguageID.Information);
+				m_strErr = Program.s_clsLang.strGet_text(eLanguageID.IndexOutOfRange);
 			}
 
 			return bFlag;

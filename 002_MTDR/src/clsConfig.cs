@@ -1021,7 +1021,7 @@ namespace MTDR
             catch
             {
                 m_strErr = Program.s_clsLang.strGet_text(eLanguageID.CfgFileWriteErr);
-                m_eErr = eErrors.ERR_CONFIG_FILE_READ;
+                m_eErr = eErrors.ERR_FILE_WRITE;
             }
             // Closing flushes the buffered lines to the file. It runs whether or not writing
             // threw.

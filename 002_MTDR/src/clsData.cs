@@ -3519,6 +3519,15 @@ namespace MTDR
 				}
 				catch
 				{
+					// A read that failed midway leaves its file open.
+					if (br != null)
+					{
+						br.Close();
+					}
+					if (sr != null)
+					{
+						sr.Close();
+					}
 					ii++;
 					eRet = eErrors.ERR_FILE_READ;
 					m_strErr = Program.s_clsLang.strGet_text(eLanguageID.DataFileReadErr) + ": " + strFile;

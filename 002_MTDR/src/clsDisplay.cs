@@ -248,7 +248,7 @@ namespace MTDR
             {
                 // Need to clear disabled bit in the Tag field type too
                 ctrl.Tag = new structTag(((structTag)ctrl.Tag).eType & ~eTagType.DISABLED,
-                    ((structTag)ctrl.Tag).clrForeGround);
+                    ((structTag)ctrl.Tag).clrBackColor, ((structTag)ctrl.Tag).clrForeGround);
                 vSet_ctrl_by_tag(ctrl, false);
             }
         }
@@ -287,7 +287,7 @@ namespace MTDR
                 }
                 // Need to add disabled bit in the Tag field type too
                 ctrl.Tag = new structTag(((structTag)ctrl.Tag).eType | 
-                    eTagType.DISABLED, ((structTag)ctrl.Tag).clrForeGround);
+                    eTagType.DISABLED, ((structTag)ctrl.Tag).clrBackColor, ((structTag)ctrl.Tag).clrForeGround);
             }
             else
             {
@@ -420,7 +420,7 @@ namespace MTDR
 		public Point ptCalc_form_center_left(Control ctrl, Form frmThis, Form frmNew)
 		{
 			Point pt = new Point();
-			pt.Y = ctrl.Bounds.Top + frmThis.Location.Y + (frmNew.Height / 2);
+			pt.Y = ctrl.Bounds.Top + frmThis.Location.Y - (frmNew.Height / 2);
 			// Puts the new form 5 pixels to the left of frmThis; the result can be negative when
 			// frmThis is near the left edge.
 			pt.X = frmThis.Location.X - frmNew.Width - 5;

@@ -535,11 +535,11 @@ namespace MTDR
                 // save the cursor values
                 m_iUnzoomedRightCursor = m_frmMTDR.m_grphCtrl.RightCurPos;
                 m_iUnzoomedLeftCursor = m_frmMTDR.m_grphCtrl.LeftCurPos;
-                // Zoom-in starts from MaxDataPoints - 1 points; the zoom-out branch below instead
-                // counts ZoomRight - ZoomLeft + 1 inclusive.
-                m_iNumZoomPoints = m_frmMTDR.m_grphCtrl.MaxDataPoints - 1;
+                // Zoom-in starts from all MaxDataPoints points, counted ZoomRight - ZoomLeft + 1
+                // inclusive as in the zoom-out branch below.
+                m_iNumZoomPoints = m_frmMTDR.m_grphCtrl.MaxDataPoints;
                 m_frmMTDR.m_grphCtrlWrld.ZoomLeft = 0;
-                m_frmMTDR.m_grphCtrlWrld.ZoomRight = m_iNumZoomPoints;
+                m_frmMTDR.m_grphCtrlWrld.ZoomRight = m_iNumZoomPoints - 1;
             }
             else
             {
@@ -1086,14 +1086,14 @@ namespace MTDR
                 {
                     // increment
                     this.m_uFrame++;
-                    m_uARCFrame++;
                 }
                 else
                 {
                     // index to first frame (0)
-                    m_uARCFrame = 0;
                     this.m_uFrame = 0;
                 }
+                // convert the sequential m_uFrame to a good trace number
+                m_uARCFrame = m_frmMTDR.m_clsAnl.m_uGoodARCTraces[this.m_uFrame];
             }
             err = Program.s_clsData.eReadDataFrame(m_uARCFrame, c_iARCCurve, 0);
             if (eErrors.ERR_NONE == err)
@@ -1155,7 +1155,6 @@ namespace MTDR
                 {
                     // decrement
                     this.m_uFrame--;
-                    m_uARCFrame--;
                 }
                 else
                 {
@@ -1169,8 +1168,15 @@ namespace MTDR
                     // index to last frame 
                     this.m_uFrame = m_uARCFrame;
                 }
+                // convert the sequential m_uFrame to a good trace number
+                m_uARCFrame = m_frmMTDR.m_clsAnl.m_uGoodARCTraces[this.m_uFrame];
             }
             err = Program.s_clsData.eReadDataFrame(m_uARCFrame, c_iARCCurve, 0);
+            // A frame that cannot be read leaves the graph and its text as they are.
+            if (eErrors.ERR_NONE != err)
+            {
+                return err;
+            }
             if (m_frmMTDR.Zoom == false)
             {
                 // data unzoomed, do main graph only
@@ -1270,8 +1276,8 @@ namespace MTDR
             // graph while zoomed, because main-graph positions are shifted by ZoomOffset.
             if ((iIncAmt + iCurPos) >= iRightPos)
             {
-                // left cursor would pass the right cursor, adjust the inc amt
-                iIncAmt = iRightPos - iCurPos;
+                // left cursor would reach the right cursor, adjust the inc amt
+                iIncAmt = iRightPos - iCurPos - 1;
             }
 
             // only increment if the left cursor is still below the right cursor
@@ -1292,12 +1298,12 @@ namespace MTDR
             int iRightPos = grphCtrl.RightCurPos;
             int iLeftPos = grphCtrl.LeftCurPos;
 
-			// The right cursor may not reach or pass the left cursor; with the step cut to the
-			// full gap it becomes 0 below, so nothing moves.
+			// The right cursor may not reach or pass the left cursor; the step is cut so it stops
+			// one point right of it, and next to it nothing moves.
 			if ((iRightPos - iDecAmt) <= iLeftPos)
             {
                 // right cursor is too close to the left cursor, adjust the dec amt
-				iDecAmt = (iRightPos - iLeftPos);
+				iDecAmt = (iRightPos - iLeftPos - 1);
             }
 
             // only decrement if the right cursor is not too close to the left cursor

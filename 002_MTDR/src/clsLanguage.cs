@@ -327,6 +327,8 @@ namespace MTDR
 		        m_strLangFiles = new string[1];
 		        m_strLangFiles[0] = c_strEnglish;
                 m_strLanguages[0] = "English";
+                m_strOverloadedChars = new string[] { "" };
+                m_strMissingChars = new string[] { "" };
             }
         }
 
@@ -607,8 +609,8 @@ namespace MTDR
         public string strGet_overloaded_chars(string strChar)
         {
             string strRet = "";
-            // A list whose first entry is "" is treated as having no overloads.
-            if (m_strOverloadedChars != null && m_strOverloadedChars[0] != "")
+            // An empty list, or one whose first entry is "", is treated as having no overloads.
+            if (m_strOverloadedChars != null && m_strOverloadedChars.Length > 0 && m_strOverloadedChars[0] != "")
             {
                 foreach (string str in m_strOverloadedChars)
                 {

@@ -31,12 +31,15 @@ namespace MTDR
       private int           m_iLangIndex               = 0;
       private bool          m_bLangChanged             = false;
       private clsConfig.eVelUnits m_eVelocityUnits     = clsConfig.eVelUnits.PERCENT;
+      private clsConfig.eVelUnits m_eVelocityUnitsOrig = clsConfig.eVelUnits.PERCENT;
       private bool          m_bVelUnitsChanged         = false;
       private bool          m_bVP2Changed              = false;
       private bool          m_bVP2Orig                 = false;
       private clsConfig.eDistanceUnits m_eDistanceUnits = clsConfig.eDistanceUnits.FEET;
+      private clsConfig.eDistanceUnits m_eDistanceUnitsOrig = clsConfig.eDistanceUnits.FEET;
       private bool          m_bDistUnitsChanged        = false;
       private bool          m_bUseFixedRangesChanged   = false;
+      private bool          m_bUseFixedRangesOrig      = false;
       private bool          m_bDoSoftwareUpdate        = false;
       private frmMTDR m_frmMTDR;
 
@@ -105,9 +108,11 @@ namespace MTDR
          vDisplay_language();
 
          m_eVelocityUnits = Program.s_clsCfg.VelocityUnits;
+         m_eVelocityUnitsOrig = m_eVelocityUnits;
          vDisplay_velocity_units();
 
          m_eDistanceUnits = Program.s_clsCfg.DistanceUnits;
+         m_eDistanceUnitsOrig = m_eDistanceUnits;
          vDisplay_distance_units();
 
          m_bVP2Orig = Program.s_clsCfg.VP2;
@@ -121,6 +126,7 @@ namespace MTDR
          }
 
          chkFixedRanges.Checked             = Program.s_clsCfg.UseFixedRanges;
+         m_bUseFixedRangesOrig              = Program.s_clsCfg.UseFixedRanges;
          chkInternationalKeybrd.Checked     = Program.s_clsCfg.UseInternationalKeybrd;
          chkAutoRangeStartup.Checked        = Program.s_clsCfg.AutoRangeStartup;
 
@@ -403,14 +409,15 @@ namespace MTDR
             }
             break;
          case eCtrlList.BACK:
-            // Each changed-flag is set by comparing the stored value with the edited one before
-            // that value is written back. Swapping this order would leave every flag false.
+            // The language flag compares the stored value with the edited one before that value
+            // is written back. Units and fixed ranges are changed in the config straight away on
+            // each step, so like VP2 they compare against the values captured at load.
             if (Program.s_clsCfg.Language != m_strCulture ) {
                m_bLangChanged = true;
             }
             Program.s_clsCfg.Language = m_strCulture;
 
-            if (Program.s_clsCfg.VelocityUnits != m_eVelocityUnits) {
+            if (m_eVelocityUnitsOrig != m_eVelocityUnits) {
                m_bVelUnitsChanged = true;
             }
             else {
@@ -427,14 +434,14 @@ namespace MTDR
                m_bVP2Changed = false;
             }
 
-            if (Program.s_clsCfg.DistanceUnits != m_eDistanceUnits) {
+            if (m_eDistanceUnitsOrig != m_eDistanceUnits) {
                m_bDistUnitsChanged = true;
             }
             else {
                m_bDistUnitsChanged = false;
             }
 
-            if (Program.s_clsCfg.UseFixedRanges != chkFixedRanges.Checked) {
+            if (m_bUseFixedRangesOrig != chkFixedRanges.Checked) {
                m_bUseFixedRangesChanged = true;
             }
             else {
@@ -492,6 +499,7 @@ namespace MTDR
                }
             }
             Program.s_clsCfg.UseInternationalKeybrd = chkInternationalKeybrd.Checked;
+            m_bUseInternationalKeybrd = chkInternationalKeybrd.Checked;
             break;
          case eCtrlList.USE_FIXED_RANGES:
             if (bSpinKnobPress) {

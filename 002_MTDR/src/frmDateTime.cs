@@ -387,7 +387,7 @@ namespace MTDR
             vDisplay_time_fmt();
 
             // Get system date/time.
-            GetSystemTime (ref m_stSystemTime);
+            GetLocalTime (ref m_stSystemTime);
             // A copy of the time is kept before any 12-hour conversion. vSet_date_time converts
             // the edited value back to 24-hour before comparing it with this copy.
             m_stStartSystemTime = m_stSystemTime;
@@ -503,6 +503,7 @@ namespace MTDR
 
             e.Graphics.DrawRectangle (pen, txtTimeHr.Left - 1, txtTimeHr.Top - 1,
                                       txtTimeAmPm.Right - txtTimeHr.Left + 2, txtTimeHr.Bottom - txtTimeHr.Top + 2);
+            pen.Dispose();
         }
 
 #region Private Member Functions
@@ -734,8 +735,8 @@ namespace MTDR
                 }
                 else if (m_iCtrlFocus == (int)eCtrlList.DATE3)
                 {
-                    // The year is not clamped, and the day is not re-checked against the month
-                    // length. Moving from 29 February to a non-leap year keeps day 29.
+                    // The year is not clamped; the day is checked against the month length
+                    // below, so 29 February in a non-leap year becomes the 28th.
                     m_stSystemTime.wYear++;
                 }
             }
@@ -769,6 +770,11 @@ namespace MTDR
                 }
             }
 
+            ushort wMaxDays = (ushort)DateTime.DaysInMonth (m_stSystemTime.wYear, m_stSystemTime.wMonth);
+            if (m_stSystemTime.wDay > wMaxDays)
+            {
+                m_stSystemTime.wDay = wMaxDays;
+            }
             vDisplay_date();
         }
 
@@ -835,7 +841,7 @@ namespace MTDR
 
         private void vSet_date_time()
         {
-            // SetSystemTime needs a 24-hour hour, so a 12-hour value is converted back before it
+            // SetLocalTime needs a 24-hour hour, so a 12-hour value is converted back before it
             // is compared with the starting time and written.
             if (m_eTimeFmt == eTimeFmt.T12_00)
             {
@@ -851,7 +857,11 @@ namespace MTDR
                 (m_stSystemTime.wHour != m_stStartSystemTime.wHour) ||
                 (m_stSystemTime.wMinute != m_stStartSystemTime.wMinute))
             {
-                SetSystemTime (ref m_stSystemTime);
+                if (SetLocalTime (ref m_stSystemTime) == 0)
+                {
+                    Program.eShowMsgBox (Program.s_clsLang.strGet_text (eLanguageID.ErrWriting) + " " +
+                                         Program.s_clsLang.strGet_text (eLanguageID.DateTime), MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
+                }
             }
         }
 
@@ -971,7 +981,7 @@ namespace MTDR
             string       strTime = "";
 
             // Get system date/time.
-            GetSystemTime (ref stSystemTime);
+            GetLocalTime (ref stSystemTime);
 
             if (clsConfig.DateFmt == eDateFmt.MM_DD_YYYY)
             {
@@ -990,12 +1000,15 @@ namespace MTDR
             ushort   wDisplayTime = stSystemTime.wHour;
             if (clsConfig.TimeFmt == eTimeFmt.T12_00)
             {
-                // Hour 12 stays 12 and only hours 13 to 23 drop by twelve. Hour 0 is not changed,
-                // so midnight shows as "00:xx AM" here, while the dialog's own conversion shows it
-                // as 12.
+                // Hour 12 stays 12 and only hours 13 to 23 drop by twelve. Hour 0 shows as 12,
+                // as in the dialog's own conversion, so midnight is "12:xx AM".
                 if (stSystemTime.wHour >= 13)
                 {
                     wDisplayTime -= 12;
+                }
+                else if (stSystemTime.wHour == 0)
+                {
+                    wDisplayTime = 12;
                 }
 
                 // Hours 12 to 23 are PM and hours 0 to 11 are AM. This test is separate from the
@@ -1031,7 +1044,7 @@ namespace MTDR
             string       strDefaultDate;
             SYSTEMTIME   stSystemTime = new SYSTEMTIME();
 
-            GetSystemTime (ref stSystemTime);
+            GetLocalTime (ref stSystemTime);
 
             strDefaultDate = Program.s_clsUtils.strNum_to_2_chars (stSystemTime.wMonth, " ")   + "/" + 
                              Program.s_clsUtils.strNum_to_2_chars (stSystemTime.wDay, " ")     + "/" + 
@@ -1049,7 +1062,7 @@ namespace MTDR
             string       strDefaultTime;
             SYSTEMTIME   stSystemTime = new SYSTEMTIME();
 
-            GetSystemTime (ref stSystemTime);
+            GetLocalTime (ref stSystemTime);
 
             strDefaultTime = Program.s_clsUtils.strNum_to_2_chars (stSystemTime.wHour, "0")  + ":" + 
                              Program.s_clsUtils.strNum_to_2_chars (stSystemTime.wMinute, "0");
@@ -1066,7 +1079,7 @@ namespace MTDR
             SYSTEMTIME   stSystemTime = new SYSTEMTIME();
 
             // Get system date/time.
-            GetSystemTime (ref stSystemTime);
+            GetLocalTime (ref stSystemTime);
 
             // Only the last two year digits go into file names, so 2010 gives "10" and 2001 gives
             // "01" (zero padded). File names therefore repeat every hundred years.
@@ -1100,10 +1113,10 @@ namespace MTDR
         #region System Time
 
         [DllImport("coredll.dll")]
-        private static extern void GetSystemTime(ref SYSTEMTIME lpSystemTime);
+        private static extern void GetLocalTime(ref SYSTEMTIME lpSystemTime);
 
         [DllImport("coredll.dll")]
-        private static extern UInt32 SetSystemTime(ref SYSTEMTIME lpSystemTime);
+        private static extern UInt32 SetLocalTime(ref SYSTEMTIME lpSystemTime);
 
         #endregion
 

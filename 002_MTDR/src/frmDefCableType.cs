@@ -154,9 +154,9 @@ namespace MTDR
 
             strTmp = strCableType;
 
-            // Each pass cuts the name back to its last comma and keeps the comma, until it fits
-            // the box width. A comma at index 0, or no comma at all, ends the loop, and the
-            // returned text may then still be wider than the box.
+            // Each pass cuts the name back to the comma before the kept one and keeps that comma,
+            // until it fits the box width. A comma at index 0, or no comma at all, ends the loop,
+            // and the returned text may then still be wider than the box.
             while (true)
             {
                 size = grph.MeasureString(strTmp, txtbx.Font);
@@ -165,10 +165,10 @@ namespace MTDR
                 {
                     break;
                 }
-                else if ((iLoc = strTmp.LastIndexOf(',')) > 0)
+                else if ((iLoc = strTmp.TrimEnd(',').LastIndexOf(',')) > 0)
                 {
-                    // LastIndexOf finds the comma that was kept on the pass before, so the next
-                    // cut is one character shorter. For "a,b,c" that gives "a,b," and then "a,b,".
+                    // The comma kept on the pass before is passed over, so for "a,b,c" that gives
+                    // "a,b," and then "a,".
                     strTmp = strTmp.Substring(0, iLoc + 1);
                 }
                 else

@@ -203,10 +203,13 @@ namespace MTDR
 						Program.s_clsLang.strGet_text_for_mode(Program.s_eMode));					
 					if (Program.eShowMsgBox(sb.ToString(), MMsgBox.eMsgType.CONFIRM, MMsgBox.eButtons.YES_NO, MMsgBox.eResults.NO) == MMsgBox.eResults.YES)
 					{                    
-						// The startup mode is stored and written at once; the write result is not
-						// checked here.
+						// The startup mode is stored and written at once; on failure the error is
+						// shown, as for Back, and the dialog still closes.
 						Program.s_clsCfg.StartMode = Program.s_eMode;
-						Program.s_clsCfg.eWrite();
+						if (Program.s_clsCfg.eWrite() != eErrors.ERR_NONE)
+						{
+							Program.eShowMsgBox(Program.s_clsCfg.ErrMsg, MMsgBox.eMsgType.ERROR, MMsgBox.eButtons.OK);
+						}
 						Close();
 					}					
 					break;

@@ -198,6 +198,7 @@ namespace MTDR
                 {
                     penSel = new Pen(Color.Yellow, 4);
                     e.Graphics.DrawRectangle(penSel, lstCableTypes.Left - 2, lstCableTypes.Top - 2, (lstCableTypes.Right - lstCableTypes.Left) + 4, (lstCableTypes.Bottom - lstCableTypes.Top) + 4);
+                    penSel.Dispose();
                 }
                 else
                 {
@@ -518,8 +519,12 @@ namespace MTDR
                         if ((bSuccess = Program.s_clsCT.bDelete(iCTIndex)) == true)
                         {
                             // A delete is written to storage at once, unlike edits, which are only
-                            // written when the form closes and the user agrees to save.
-                            Program.s_clsCT.eWrite();
+                            // written when the form closes and the user agrees to save. With edits
+                            // waiting the delete waits with them, since the table is written whole.
+                            if (m_bTableChanged == false)
+                            {
+                                vSave_table();
+                            }
                             m_bListBoxFilledIn = false;
                             // After a delete the selection moves up one row, which is always still
                             // valid because a deleted row was at least c_uNonCableTypes. Deleting

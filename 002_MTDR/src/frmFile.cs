@@ -194,9 +194,8 @@ namespace MTDR {
                 m_frmMTDR.vAnalyze_data();
 
                 // Only files of version 3.4 or later store the ARC trace number that was on
-                // screen. Both parts are tested separately, so a file of version 4.0 would fail
-                // the minor-version test and fall back to the first good trace.
-                if((Program.s_clsData.MajorFileVersion >= 3) && (Program.s_clsData.MinorFileVersion >= 4))  {
+                // screen.
+                if((Program.s_clsData.MajorFileVersion > 3) || ((Program.s_clsData.MajorFileVersion == 3) && (Program.s_clsData.MinorFileVersion >= 4)))  {
                     // First check if the saved ARC frame number was used in the ARC calculation
                     if (m_frmMTDR.m_clsAnl.m_uGoodARCTraces[Program.s_clsData.m_mpARC.uARCTraceNum] != (uint) 0)
                         m_frmMTDR.m_clsGraph.ARCFrame = Program.s_clsData.m_mpARC.uARCTraceNum;
@@ -264,10 +263,10 @@ namespace MTDR {
             }
 
             // If the right cursor is not past the left one, it is placed MIN_PTS_BETWEEN_CURSORS
-            // points to the right; for example, left 500 gives right 502. This step can move it
-            // past the last point again, because the clamp above has already run.
+            // points to the right; for example, left 500 gives right 502. It stays on the last
+            // point at most.
             if (m_frmMTDR.m_grphCtrl.RightCurPos <= m_frmMTDR.m_grphCtrl.LeftCurPos)  {
-                m_frmMTDR.m_grphCtrl.RightCurPos = m_frmMTDR.m_grphCtrl.LeftCurPos + MIN_PTS_BETWEEN_CURSORS;
+                m_frmMTDR.m_grphCtrl.RightCurPos = Math.Min(m_frmMTDR.m_grphCtrl.LeftCurPos + MIN_PTS_BETWEEN_CURSORS, m_frmMTDR.m_grphCtrl.MaxDataPoints - 1);
             }
         }
 
@@ -707,6 +706,7 @@ namespace MTDR {
                         // The job form is placed next to the button that has focus.
                         frmJob.ptLocation = frmMTDR.s_clsDisplay.ptCalc_form_top_left(m_ctrlList[m_iCtrlFocus], this, frmJob);
                         frmJob.ShowDialog();
+                        frmJob.Dispose();
                         break;
                     }
 

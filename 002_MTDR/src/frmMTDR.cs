@@ -707,7 +707,7 @@ namespace MTDR
             vSet_btn_enabled(btnPulseWidth, bLive &&
                 ((Program.s_eMode == eMode.M_ARC) || (Program.s_eMode == eMode.M_TDR)));
             vMove_focus_off_disabled();
-            // Enabling and disabling rebuild the Test button's tag.
+            // Enabling and disabling give the Test button the plain colours.
             vSet_Test_btn_color();
         }
 
@@ -1252,8 +1252,7 @@ namespace MTDR
                     vDisplay_arc_trace_num(m_clsGraph.ARCFrame + 1);
                 }
             }
-            // The dialog's change flags are not reliable, so units and range are always
-            // refreshed.
+            // Units, velocity display and range are refreshed after every visit.
             vDisplay_vp();
             vDisplay_velocity();
             DistBetween2Points = fCalc_dist_2pnts();

@@ -400,6 +400,7 @@ namespace MTDR
 					{
 						Close();
 					}//end if
+					form.Dispose();
 					break;
 				
 				case eCtrlList.DART:

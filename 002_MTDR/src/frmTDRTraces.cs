@@ -348,6 +348,10 @@ namespace MTDR
                         m_frmMTDR.m_iTDRActiveTrace = 1;
                         Program.s_clsData.CurrentCurve = 1;
                     }
+                    else if (Program.s_eMode == eMode.M_CURRENT_IMPULSE)
+                    {
+                        Program.s_clsData.CurrentCurve = 1;
+                    }
                     else if (Program.s_eMode == eMode.M_LOOP_OFF_ON)
                     {
                         m_frmMTDR.m_iLpOffOnActiveTrace = 1;

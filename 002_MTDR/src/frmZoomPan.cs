@@ -567,11 +567,11 @@ namespace MTDR
               }
               else if (iTempRight > iTempLeft)
               {
-                // When the left edge would pass 0, the left change is reduced by ZoomLeft. For
-                // example, with ZoomLeft 10 and a step of 30, the left change is 20.
+                // When the left edge would pass 0, the left change is cut to ZoomLeft. For
+                // example, with ZoomLeft 10 and a step of 30, the left change is 10.
                 if (m_frmMTDR.m_grphCtrlWrld.ZoomLeft - iZoomChange2 < 0)
                 {
-                  iLeftChange = iZoomChange2 - m_frmMTDR.m_grphCtrlWrld.ZoomLeft;
+                  iLeftChange = m_frmMTDR.m_grphCtrlWrld.ZoomLeft;
                   iRightChange = iZoomChange2;
                 }
                 else
@@ -617,7 +617,7 @@ namespace MTDR
                 }
                 else
                 {
-                  iLeftChange = m_frmMTDR.m_grphCtrlWrld.ZoomLeft - iZoomChange2;
+                  iLeftChange = m_frmMTDR.m_grphCtrlWrld.ZoomLeft;
                 }
               }
             }

@@ -1,7 +1,7 @@
 /*
  * Stand-in for the Windows CE system library coredll.dll (built as
- * libcoredll.so). It is not coredll: it provides only GetSystemTime,
- * SetSystemTime (kept as an offset inside the process, the host clock is
+ * libcoredll.so). It is not coredll: it provides only GetLocalTime,
+ * SetLocalTime (kept as an offset inside the process, the host clock is
  * never changed) and GetDiskFreeSpaceEx (statvfs of the path taken from /).
  */
 #define _GNU_SOURCE
@@ -34,7 +34,7 @@ static int64_t lLocal_now_ms(void)
     return (int64_t)timegm(&tm) * 1000 + ts.tv_nsec / 1000000;
 }
 
-void GetSystemTime(SYSTEMTIME *lpSystemTime)
+void GetLocalTime(SYSTEMTIME *lpSystemTime)
 {
     int64_t lMs = lLocal_now_ms() + s_lOffsetMs;
     time_t t = (time_t)(lMs / 1000);
@@ -51,7 +51,7 @@ void GetSystemTime(SYSTEMTIME *lpSystemTime)
     lpSystemTime->wMilliseconds = (uint16_t)(lMs % 1000);
 }
 
-uint32_t SetSystemTime(const SYSTEMTIME *lpSystemTime)
+uint32_t SetLocalTime(const SYSTEMTIME *lpSystemTime)
 {
     static const int c_aiDays[12] = {31, 28, 31, 30, 31, 30, 31, 31, 30, 31, 30, 31};
     int iYear = lpSystemTime->wYear;
