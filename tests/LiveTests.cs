@@ -64,20 +64,9 @@ namespace MTDR.Tests
         [Fact]
         public void Arc_arm_draws_the_first_good_trace_over_the_reference_with_dart()
         {
-            // Frames alternate between A (end reflection) and B (arc), so the reference is their
-            // mean and the analysis finds two groups of eight frames (default AutoFaultLoc).
-            int[] iarrA = iarrTdr_wave(8192, 6000, 60);
-            int[] iarrB = iarrTdr_wave(8192, 3000, -60);
-            int[] iarrAB = new int[16384];
-            iarrA.CopyTo(iarrAB, 0);
-            iarrB.CopyTo(iarrAB, 8192);
-            float[] farrA = fTdr(iarrAB, 8192, 0);
-            float[] farrB = fTdr(iarrAB, 8192, 1);
-            float[] farrRef = new float[8192];
-            for (int i = 0; i < 8192; i++)
-            {
-                farrRef[i] = (farrA[i] + farrB[i]) / 2;
-            }
+            // The analysis finds two groups of eight frames (default AutoFaultLoc).
+            float[] farrA, farrB, farrRef;
+            int[] iarrAB = iarrArc_wave(out farrA, out farrB, out farrRef);
             vStart("RangeIndexARC=5\nDART=True\n");
             vWrite(iarrAB);
             Device.vRun(delegate { return Script(); });
@@ -119,16 +108,8 @@ namespace MTDR.Tests
         {
             // No two frames count as similar (MaxDataPntDiff 0), so no groups form and the first
             // good frame is shown as it was captured.
-            int[] iarrAB = new int[16384];
-            iarrTdr_wave(8192, 6000, 60).CopyTo(iarrAB, 0);
-            iarrTdr_wave(8192, 3000, -60).CopyTo(iarrAB, 8192);
-            float[] farrA = fTdr(iarrAB, 8192, 0);
-            float[] farrB = fTdr(iarrAB, 8192, 1);
-            float[] farrRef = new float[8192];
-            for (int i = 0; i < 8192; i++)
-            {
-                farrRef[i] = (farrA[i] + farrB[i]) / 2;
-            }
+            float[] farrA, farrB, farrRef;
+            int[] iarrAB = iarrArc_wave(out farrA, out farrB, out farrRef);
             vStart("RangeIndexARC=5\nDART=True\nMaxDataPntDiff=0\n");
             vWrite(iarrAB);
             Device.vRun(delegate { return Script(); });
@@ -501,6 +482,25 @@ namespace MTDR.Tests
                 }
             }
             return iarr;
+        }
+
+        /// <summary>
+        /// Raw ARC samples whose 8192-point frames alternate between A (end reflection) and B
+        /// (arc); A and B as drawn, and the reference, their mean.
+        /// </summary>
+        static int[] iarrArc_wave(out float[] farrA, out float[] farrB, out float[] farrRef)
+        {
+            int[] iarrAB = new int[16384];
+            iarrTdr_wave(8192, 6000, 60).CopyTo(iarrAB, 0);
+            iarrTdr_wave(8192, 3000, -60).CopyTo(iarrAB, 8192);
+            farrA = fTdr(iarrAB, 8192, 0);
+            farrB = fTdr(iarrAB, 8192, 1);
+            farrRef = new float[8192];
+            for (int i = 0; i < 8192; i++)
+            {
+                farrRef[i] = (farrA[i] + farrB[i]) / 2;
+            }
+            return iarrAB;
         }
 
         /// <summary>
